@@ -1,0 +1,78 @@
+namespace Game
+{
+    using System.Collections.Generic;
+    using System.Xml.Serialization;
+    using UnityEngine;
+
+    public class Wordbook
+    {
+        // Fields
+        [XmlArrayItem("Lang")]
+        public List<Lang> LangList = new List<Lang>();
+        [XmlArrayItem("Text")]
+        public List<Text> textList = new List<Text>();
+    }
+
+    public class Text
+    {
+        // Fields
+        [XmlAttribute]
+        public int id;
+        [XmlArrayItem("LangText")]
+        public List<LangText> TextList = new List<LangText>();
+
+        // Methods
+        public LangText GetTextLang(int langID)
+        {
+            LangText text = null;
+            foreach (LangText text2 in this.TextList)
+            {
+                if (text2.id == langID)
+                {
+                    text = text2;
+                    break;
+                }
+            }
+            if ((text == null) && (this.TextList.Count > 0))
+            {
+                text = this.TextList[0];
+            }
+            return text;
+        }
+    }
+
+    public class Lang
+    {
+        // Fields
+        [XmlAttribute]
+        public int id;
+        [XmlIgnore]
+        private Font font;
+        [XmlAttribute]
+        public Common.TextDirection dir;
+        [XmlAttribute]
+        public string name = string.Empty;
+        [XmlAttribute]
+        public string fontName = string.Empty;
+
+        // Methods
+        public void SetFont(Font inFont)
+        {
+            this.font = inFont;
+        }
+
+        public Font GetFont()
+        {
+            return this.font;
+        }
+    }
+
+    public class LangText
+    {
+        // Fields
+        [XmlAttribute]
+        public int id;
+        [XmlText]
+        public string text = string.Empty;
+    }
+}
