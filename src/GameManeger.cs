@@ -993,7 +993,7 @@ public class GameManeger : Singleton<GameManeger>
 
             m_wordbook.Clear();
 
-            foreach (Text item in wordBook.textList)
+            foreach (WordText item in wordBook.textList)
             {
                 // A duplicate text id throws here, since Add rejects existing keys.
                 m_wordbook.Add(item.id, item.GetTextLang(currentProfile.currentLang.id));

@@ -235,4 +235,42 @@ namespace Game
         WorkShopView,
         DrawingView
     }
+
+    /// <summary>
+    /// Word-book ids of the panels' fixed texts.
+    /// </summary>
+    public enum TextLabel
+    {
+        count = 74,
+        tier = 157,
+        obtain = 171,
+        up = 172,
+        level = 178,
+        tools = 247,
+        map = 248,
+        marketLink = 800,
+        main_game = 801,
+        prologue_2 = 802,
+        game_paused = 803,
+        game_paused_desc = 804,
+        to_camping = 805,
+        rep = 806,
+        choose_the_tunnel = 807,
+        level_up = 808,
+        drawing_up_block = 809,
+        up_block = 810,
+        obtain_need = 811
+    }
+
+    /// <summary>
+    /// Word-book ids of the property names shown beside a block's or shape's values.
+    /// </summary>
+    public enum ShapePropertyLabel
+    {
+        health = 153,
+        defence = 154,
+        carrying = 155,
+        fireDamage = 159,
+        luck_percent = 174
+    }
 }

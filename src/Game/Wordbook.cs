@@ -10,10 +10,10 @@ namespace Game
         [XmlArrayItem("Lang")]
         public List<Lang> LangList = new List<Lang>();
         [XmlArrayItem("Text")]
-        public List<Text> textList = new List<Text>();
+        public List<WordText> textList = new List<WordText>();
     }
 
-    public class Text
+    public class WordText
     {
         // Fields
         [XmlAttribute]
