@@ -377,6 +377,11 @@ namespace UnityEngine
                 }
                 return m_transform;
             }
+            if (typeof(EventSystems.UIBehaviour).IsAssignableFrom(componentType))
+            {
+                // UI components require a RectTransform, as Unity's [RequireComponent] adds one.
+                AddComponentInternal(typeof(RectTransform), false);
+            }
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_gameObject = this;
             m_components.Add(c);
