@@ -16,7 +16,7 @@ namespace Host
         /// <summary>Each scene's root components; fields left unset in that scene.</summary>
         static readonly Dictionary<string, Type[]> Roots = new Dictionary<string, Type[]>
         {
-            { "Main", new[] { typeof(Game.MainApp), typeof(Game.Test_Script), typeof(FPSViewer), typeof(EmitPlayAudio) } },
+            { "Main", new[] { typeof(Game.MainApp), typeof(Game.Test_Script), typeof(FPSViewer), typeof(EmitPlayAudio), typeof(Game.ButtonView) } },
             { "Logo", new[] { typeof(Game.LogoPanelView), typeof(Game.MainApp) } },
             { "Utility", new[] { typeof(Utility) } },
             { "UtilityShapeBuilder", new[] { typeof(UtilityShapeBuilder) } },
@@ -105,6 +105,7 @@ namespace Host
             { "TilePlatformView.mesh", typeof(MeshRenderer) },
             { "WorkPointView.blockObj", typeof(MeshRenderer) },
             { "PromoAreaView.jampBlock", typeof(Animation) },
+            { "TierView.meshObject", typeof(MeshRenderer) },
         };
 
         /// <summary>The component of each prefab that the data names (the prefab field of its entries).</summary>
