@@ -151,6 +151,18 @@ namespace Host
             { "BlockPointView.type", () => Game.BlockPointType.Center },
         };
 
+        /// <summary>Unity components that a game component's object holds beside it (the code GetComponent()s them).</summary>
+        static readonly Dictionary<Type, Type> Beside = new Dictionary<Type, Type>
+        {
+            { typeof(Game.SubjectSelectorView), typeof(Animator) },
+        };
+
+        /// <summary>Fields that hold their own object in the scene, though another field holds one of the same type.</summary>
+        static readonly HashSet<string> Own = new HashSet<string>
+        {
+            "NumaInfoPanelView.healthView", "NumaInfoPanelView.definitionView", "NumaInfoPanelView.cargoView", "NumaInfoPanelView.speedView",
+        };
+
         /// <summary>Types whose objects the scene keeps hidden until the code opens them (held by an mvc.Model).</summary>
         static bool StartsHidden(Component c, FieldInfo holder)
         {
@@ -258,6 +270,11 @@ namespace Host
 
         static void Fill(Component c, Dictionary<Type, Component> scope)
         {
+            Type beside;
+            if (Beside.TryGetValue(c.GetType(), out beside) && c.gameObject.GetComponent(beside) == null)
+            {
+                c.gameObject.AddComponent(beside);
+            }
             for (Type type = c.GetType(); type != null && type.Assembly != typeof(MonoBehaviour).Assembly; type = type.BaseType)
             {
                 foreach (KeyValuePair<string, Func<object>> v in Values.Where(v => v.Key.StartsWith(type.Name + ".")))
@@ -367,7 +384,8 @@ namespace Host
                 }
                 bool unity = t.Assembly == typeof(MonoBehaviour).Assembly;
                 Component existing;
-                if (!unity && scope.TryGetValue(t, out existing))
+                bool own = Own.Contains(key);
+                if (!unity && !own && scope.TryGetValue(t, out existing))
                 {
                     return existing;
                 }
@@ -380,7 +398,10 @@ namespace Host
                 TwoMaterials(c);
                 if (!unity)
                 {
-                    scope[t] = c;
+                    if (!own)
+                    {
+                        scope[t] = c;
+                    }
                     if (StartsHidden(c, f))
                     {
                         go.SetActive(false);

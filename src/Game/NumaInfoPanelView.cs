@@ -29,7 +29,10 @@ namespace Game
         public void SetInfo()
         {
             numa = Common.Singleton<GameManeger>.Instance.currentProfile.numa;
-            // Only stores the profile numa and starts the open animation.
+            healthView.SetInfo(numa.health.ToString(), string.Empty, "0031", 153);
+            definitionView.SetInfo(numa.defence.ToString(), string.Empty, "shield2", 154);
+            cargoView.SetInfo(numa.carrying.ToString(), string.Empty, "carrying", 155);
+            speedView.SetInfo(numa.speed.ToString(), string.Empty, "0066", 156);
             animator.SetBool("IsOpen", true);
         }
         public override void Close()

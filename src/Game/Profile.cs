@@ -413,7 +413,7 @@ namespace Game
 
         /// <summary>
         /// When no set has currentSetID, a new set with that id is created and stored. It is seeded
-        /// with the block at index 1 of set 1, so set 1 must already exist.
+        /// with a copy of the block at index 1 of set 1, so set 1 must already exist.
         /// </summary>
         public BlockSet GetCurrentSet()
         {
@@ -422,7 +422,7 @@ namespace Game
             {
                 bSet = new BlockSet();
                 bSet.id = currentSetID;
-                bSet.BlockList.Add(GetSetByID(1).GetBlockByIndex(1));
+                bSet.BlockList.Add(GetSetByID(1).GetBlockByIndex(1).GetClone());
                 blockSetList.Add(bSet);
             }
             return bSet;
