@@ -61,6 +61,11 @@ namespace Host
                     b.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
                 }
             }
+            // The ad plug-in's shared object lives as long as the process: a new one starts with no handlers on it.
+            foreach (FieldInfo f in typeof(GoogleMobileAds.Api.RewardBasedVideoAd).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                f.SetValue(GoogleMobileAds.Api.RewardBasedVideoAd.Instance, null);
+            }
             StandIn.SceneLoader = name =>
             {
                 Scene.Load(name, new List<string[]>());

@@ -28,6 +28,23 @@ namespace Host
             "Logo:MainApp.menuController", "Logo:MainApp.gameController", "Logo:MainApp.tunnelController",
         };
 
+        /// <summary>Fields (in Own) that only the named holders fill, the others leave empty (a panel's own gold button).</summary>
+        static readonly Dictionary<string, string[]> OwnOn = new Dictionary<string, string[]>
+        {
+            { "PanelView.goldView", new[] { "HomePanelView", "DrawingPanelView", "ResourcePanelView", "WorkshopPanelView" } },
+        };
+
+        /// <summary>Components the scene holds on a child of a holder that no field names (a background whose tap closes
+        /// its panel); their fields of the holder's type point at the holder.</summary>
+        static readonly Dictionary<string, Type> Children = new Dictionary<string, Type>
+        {
+            { "SettingPanelView", typeof(Game.BGView) },
+            { "AboutPanelView", typeof(Game.BGView) },
+            { "StorePanelView", typeof(Game.BGView) },
+            { "HelpPanelView", typeof(Game.BGView) },
+            { "StatisticPanelView", typeof(Game.BGView) },
+        };
+
         /// <summary>The prefabs: GameObject (or Transform) fields that the code instantiates, and the component each holds.</summary>
         static readonly Dictionary<string, Type> Prefabs = new Dictionary<string, Type>
         {
@@ -161,6 +178,7 @@ namespace Host
         static readonly HashSet<string> Own = new HashSet<string>
         {
             "NumaInfoPanelView.healthView", "NumaInfoPanelView.definitionView", "NumaInfoPanelView.cargoView", "NumaInfoPanelView.speedView",
+            "PanelView.goldView",
         };
 
         /// <summary>Types whose objects the scene keeps hidden until the code opens them (held by an mvc.Model).</summary>
@@ -287,6 +305,12 @@ namespace Host
                     {
                         continue;
                     }
+                    string[] holders;
+                    if (OwnOn.TryGetValue(type.Name + "." + f.Name, out holders))
+                    {
+                        f.SetValue(c, holders.Contains(c.GetType().Name) ? One(c, f.FieldType, f, KeyFor(type, f.Name), scope, f.Name) : null);
+                        continue;
+                    }
                     object current = f.GetValue(c);
                     if (current != null && !(current is Array && ((Array)current).Length == 0))
                     {
@@ -407,6 +431,16 @@ namespace Host
                         go.SetActive(false);
                     }
                     Fill(c, scope);
+                    Type child;
+                    if (Children.TryGetValue(t.Name, out child))
+                    {
+                        Component part = Child(c, child.Name).AddComponent(child);
+                        foreach (FieldInfo pf in child.GetFields().Where(x => x.FieldType.IsInstanceOfType(c)))
+                        {
+                            pf.SetValue(part, c);
+                        }
+                        Fill(part, scope);
+                    }
                 }
                 return c;
             }

@@ -63,18 +63,18 @@ namespace Game
         }
 
         /// <summary>
-        /// Does nothing when gold is short. The gold is removed and the profile saved before
-        /// AddItem adds the tool, so the new tool is not part of that save.
+        /// Does nothing when gold is short. The gold is removed and AddItem adds the tool before
+        /// the profile is saved, so both are part of that save.
         /// </summary>
         public void OnBuyItem()
         {
             if (GameManeger.Instance.currentProfile.gold >= price)
             {
                 GameManeger.Instance.currentProfile.RemoveGold(price);
-                GameManeger.Instance.SaveProfile();
                 GameManeger.Instance.mainApp.gameController.SetRefGoldButton();
                 storePanelView.OnToolBuy();
                 AddItem();
+                GameManeger.Instance.SaveProfile();
                 PlayCountEffect();
                 // Rereads subject.count after AddItem, so the label shows the new amount only if
                 // adding the tool updated this subject object.
