@@ -80,12 +80,12 @@ namespace GameTests
         [Fact]
         public void GoldMenuItemAddsGoldAndTierOneBlockDrawings()
         {
-            Play.Start();
+            Play.Start("set", "MenuItemView.type", "Gold");
             Profile profile = Play.Game.currentProfile;
             int gold = profile.gold;
             int drawings = profile.drawingList.Sum(d => d.count);
 
-            string screen = Play.Do("MenuController.OnMenuClick", "Gold");
+            string screen = Play.Do("MenuItemView.OnPointerUp");
 
             Assert.Equal(gold + 1000, profile.gold);
             Assert.Contains("gold: " + (gold + 1000), screen);
