@@ -123,6 +123,7 @@ namespace Host
             { "WorkPointView.blockObj", typeof(MeshRenderer) },
             { "PromoAreaView.jampBlock", typeof(Animation) },
             { "TierView.meshObject", typeof(MeshRenderer) },
+            { "ResourceView.portalHome", typeof(Game.HomePortal) },
         };
 
         /// <summary>The component of each prefab that the data names (the prefab field of its entries).</summary>
@@ -159,6 +160,14 @@ namespace Host
             { "tunnel_enter_1", typeof(Game.ExitView) },
         };
 
+        /// <summary>Arrays of the scene with more than one element: each element's inspector value ("member value"); each is its own object.</summary>
+        static readonly Dictionary<string, string[]> Elements = new Dictionary<string, string[]>
+        {
+            { "LevelView.dirButtonList", new[] { "direction Left", "direction Right", "direction Up", "direction Down" } },
+            { "SignPostView.pointerList", new[] { "direction Left", "direction Right", "direction Up", "direction Down" } },
+            { "LevelView.numaPoints", new[] { "localPosition 0,0,0", "localPosition 0,0,4" } },
+        };
+
         /// <summary>The inspector values of the scene and its prefabs that the jobs need (the rest keep their defaults).</summary>
         static readonly Dictionary<string, Func<object>> Values = new Dictionary<string, Func<object>>
         {
@@ -172,6 +181,7 @@ namespace Host
         static readonly Dictionary<Type, Type> Beside = new Dictionary<Type, Type>
         {
             { typeof(Game.SubjectSelectorView), typeof(Animator) },
+            { typeof(Game.NumaView), typeof(Animator) },
         };
 
         /// <summary>Fields that hold their own object in the scene, though another field holds one of the same type.</summary>
@@ -262,21 +272,26 @@ namespace Host
             }
             foreach (Component c in all)
             {
-                MemberInfo mi = Member(c, member);
-                Type type = mi is FieldInfo ? ((FieldInfo)mi).FieldType : mi is PropertyInfo ? ((PropertyInfo)mi).PropertyType : null;
-                object value;
-                if (type == null || !Program.Convert(text, type, out value))
-                {
-                    throw new ArgumentException("Can't set " + key + " to " + text);
-                }
-                if (mi is FieldInfo)
-                {
-                    ((FieldInfo)mi).SetValue(c, value);
-                }
-                else
-                {
-                    ((PropertyInfo)mi).SetValue(c, value);
-                }
+                SetMember(c, member, text);
+            }
+        }
+
+        static void SetMember(Component c, string member, string text)
+        {
+            MemberInfo mi = Member(c, member);
+            Type type = mi is FieldInfo ? ((FieldInfo)mi).FieldType : mi is PropertyInfo ? ((PropertyInfo)mi).PropertyType : null;
+            object value;
+            if (type == null || !Program.Convert(text, type, out value))
+            {
+                throw new ArgumentException("Can't set " + c.GetType().Name + "." + member + " to " + text);
+            }
+            if (mi is FieldInfo)
+            {
+                ((FieldInfo)mi).SetValue(c, value);
+            }
+            else
+            {
+                ((PropertyInfo)mi).SetValue(c, value);
             }
         }
 
@@ -346,6 +361,20 @@ namespace Host
                 }
             }
             string key = KeyFor(declaring, f.Name);
+            string[] elements;
+            if (t.IsArray && Elements.TryGetValue(key, out elements))
+            {
+                Type e = t.GetElementType();
+                Array a = Array.CreateInstance(e, elements.Length);
+                for (int i = 0; i < elements.Length; i++)
+                {
+                    Component one = (Component)One(owner, e, f, key, scope, f.Name + "[" + i + "]");
+                    string[] member = elements[i].Split(' ');
+                    SetMember(one, member[0], member[1]);
+                    a.SetValue(one, i);
+                }
+                return a;
+            }
             if (t.IsArray)
             {
                 Type e = t.GetElementType();
@@ -408,7 +437,7 @@ namespace Host
                 }
                 bool unity = t.Assembly == typeof(MonoBehaviour).Assembly;
                 Component existing;
-                bool own = Own.Contains(key);
+                bool own = Own.Contains(key) || Elements.ContainsKey(key);
                 if (!unity && !own && scope.TryGetValue(t, out existing))
                 {
                     return existing;

@@ -169,6 +169,7 @@ namespace Game
 					MapLevelView levelView = levelObj.GetComponent<MapLevelView> ();
 					levelView.SetInfo (current);
 					levelViewList.Add (levelView);
+					current.isBuild = true;
 
 					// create exits levels
 					if (current.ExitsList != null) {
