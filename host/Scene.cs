@@ -107,6 +107,7 @@ namespace Host
         {
             { "BlockAreaView.buyEffectObject", typeof(ParticleSystem) },
             { "CraftMachineView.effectObj", typeof(ParticleSystem) },
+            { "CraftMachineView.sparkEffects", typeof(EmitPlayAudio) },
             { "FinishAreaView.drawingEffectObject", typeof(ParticleSystem) },
             { "FinishAreaView.headerEffectObject", typeof(ParticleSystem) },
             { "GameOverAreaView.drawingEffectObject", typeof(ParticleSystem) },
@@ -123,6 +124,12 @@ namespace Host
             { "WorkPointView.blockObj", typeof(MeshRenderer) },
             { "PromoAreaView.jampBlock", typeof(Animation) },
             { "TierView.meshObject", typeof(MeshRenderer) },
+        };
+
+        /// <summary>Transform fields that are a scroll view's content: the code shows and hides their parent, the scroll view.</summary>
+        static readonly HashSet<string> Scrolls = new HashSet<string>
+        {
+            "DrawingPanelView.blockContent", "DrawingPanelView.shapeContent", "DrawingPanelView.resContent", "DrawingPanelView.skinContent",
         };
 
         /// <summary>The component of each prefab that the data names (the prefab field of its entries).</summary>
@@ -413,7 +420,7 @@ namespace Host
                 {
                     return existing;
                 }
-                GameObject go = Child(owner, name);
+                GameObject go = Child(Scrolls.Contains(key) ? Child(owner, name + "Scroll").transform : (Component)owner, name);
                 if (typeof(Transform).IsAssignableFrom(t))
                 {
                     return t == typeof(RectTransform) ? go.AddComponent(typeof(RectTransform)) : go.transform;

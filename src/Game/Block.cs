@@ -223,6 +223,7 @@ namespace Game {
             CraftResSet newSet = null;
             newSet = this.CreateBlockCraftSet();
             if (newSet != null && newSet.isCraftAvailable) {
+                newSet.FillResources();
                 newSet.craftItem = this.GetClone();
                 newSet.type = CraftType.Block;
             }

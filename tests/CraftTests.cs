@@ -1,0 +1,103 @@
+using System.Linq;
+using Game;
+using Xunit;
+
+namespace GameTests
+{
+    /// <summary>Blueprints, crafting, shapes and skins (K6-K13), through the catalogue as a player opens it.</summary>
+    public class CraftTests
+    {
+        const string Open = "MenuController.OpenDrawingPanelView";
+        /// <summary>+1000 gold and random block drawings, the catalogue, then 10 tier-1 tools bought in its store.</summary>
+        static readonly string[] GoldAndTools = { "MainMenuPanelView.OnGold", Open, "frames", "90", "DrawingPanelView.OnGoldClick",
+            "StoreItemView[1].OnBuyItem", "StorePanelView.Close" };
+
+        static Profile P { get { return Play.Game.currentProfile; } }
+
+        static string Text(int id) { return Play.Game.GetText(id); }
+
+        static string Start(params string[] commands) { return Play.Start(GoldAndTools.Concat(commands).ToArray()); }
+
+        [Fact]
+        public void CatalogueListsEverySectionWithNewMarksAndEachItemOpensItsPanel()
+        {
+            string screen = Play.Start("MainMenuPanelView.OnGold", Open, "frames", "90");
+            foreach (int header in new[] { 150, 151, 152, 167, 173 })
+            {
+                Assert.Contains("\"" + Text(header) + "\"", screen);
+            }
+            int blocks = P.DriveBlockList.Count + P.BlockList.Count + P.SideLeftBlockList.Count + P.SideRightBlockList.Count + P.DronList.Count;
+            Assert.Equal(blocks, Host.Program.Active("DrawingItemView").Count());
+            Assert.True(Play.Find<DrawingItemView>(8).imgIsNew.gameObject.activeSelf);
+
+            screen = Play.Do("DrawingItemView[8].OnPointerClick", "frames", "90");
+            Assert.Contains("txt_Header: \"" + Text(P.BlockList[4].nameID) + "\"", screen);
+            Assert.False(P.BlockList[4].drawing.isNew);
+            Play.Do("BlockPanelView.OnCloseView", "frames", "90");
+            Assert.False(Play.Find<DrawingItemView>(8).imgIsNew.gameObject.activeSelf);
+
+            Play.Do("DrawingPanelView.OnShapeTabClick");
+            Assert.Equal(P.LiteShapeList.Count, Host.Program.Active("ShapeItemView").Count());
+            Play.Do("DrawingPanelView.OnResourceTabClick");
+            Assert.Equal(P.ToolList.Count, Host.Program.Active("ToolItemView").Count());
+            Assert.Equal(P.ResourceList.Count, Host.Program.Active("ResItemView").Count());
+            Assert.Contains("ToolPanelView", Play.Do("ToolItemView[1].OnPointerClick", "frames", "90"));
+            Assert.Contains("ResPanelView", Play.Do("ToolPanelView.OnDrawingVisible", "ResItemView[0].OnPointerClick", "frames", "90"));
+            Play.Do("ResPanelView.OnDrawingVisible", "DrawingPanelView.OnSkinTabClick");
+            Assert.Equal(P.skinList.Count, Host.Program.Active("SkinItemView").Count());
+            Assert.True(Play.Find<SkinItemView>(1).imgIsNew.gameObject.activeSelf);
+            screen = Play.Do("SkinItemView[1].OnPointerClick", "frames", "90");
+            Assert.Contains("SkinPanelView", screen);
+            Assert.DoesNotContain("error:", screen);
+        }
+
+        [Fact]
+        public void CraftingABlockDrawingSpendsGoldAndToolsAndMarksItCrafted()
+        {
+            string screen = Start("DrawingItemView[8].OnPointerClick", "frames", "90");
+            Assert.Contains("txt_Craft: \"" + Text(171) + "\"", screen);
+            Assert.Contains("txtCount: \"50\"", screen);
+
+            screen = Play.Do("BlockPanelView.OnCraft", "frames", "90", "CraftPanelView.OnUpCount", "CraftPanelView.OnChangeCraftCount");
+            Assert.Contains("txt_MaxCount: \"1\"", screen);
+            Assert.Contains("txtAllCount: \"950\"", screen);
+            Assert.Contains("txtAllCount: \"0\"", screen);
+            Assert.Contains(Text(71), Play.Do("CraftPanelView.OnUpCount"));
+
+            Play.Do("CraftButtonView.OnPointerUp", "frames", "300");
+            Assert.Equal(950, P.gold);
+            Assert.Equal(0, P.GetTool(ToolType.Normal, 1).count);
+            Play.Restart(Open, "frames", "90");
+            Assert.True(P.GetExistDrawing(BlockType.Block, 3, 1).isCraft);
+            Assert.Equal(950, P.gold);
+            Assert.Contains("txt_UpLevel: \"" + Text(172) + "\"", Play.Do("DrawingItemView[8].OnPointerClick", "frames", "90"));
+        }
+
+        [Fact]
+        public void CraftingToolsSpendsForTheCountAndCountZeroOrShortStockSpendsNothing()
+        {
+            Start();
+            foreach (Resource res in Play.Game.subjects.ResourceList)
+            {
+                P.AddResource(new Resource { type = res.type, tier = 2, count = 30 });
+            }
+            P.RemoveTool(ToolType.Normal, 1, 9);
+            string screen = Play.Do("DrawingPanelView.OnResourceTabClick", "ToolItemView[1].OnPointerClick", "frames", "90", "ToolPanelView.OnCraft", "frames", "90");
+            Assert.Contains("txt_MaxCount: \"3\"", screen);
+            Assert.Contains("txtAllCount: \"30\"", screen);
+
+            Assert.Contains(Text(70), Play.Do("CraftButtonView.OnPointerUp", "frames", "40"));
+            screen = Play.Do("set", "countCraftSlider.value", "2", "CraftPanelView.OnChangeCraftCount", "CraftButtonView.OnPointerUp", "frames", "40");
+            Assert.Contains(Text(73), screen);
+            Assert.Equal(1000, P.gold);
+            Assert.Equal(30, P.GetResource(ResourceType.Kib, 2).count);
+
+            Play.Do("CraftPanelView.OnDownCount", "CraftPanelView.OnChangeCraftCount", "CraftButtonView.OnPointerUp", "frames", "300");
+            Play.Restart();
+            Assert.Equal(990, P.gold);
+            Assert.Equal(20, P.GetResource(ResourceType.Silenn, 2).count);
+            Assert.Equal(0, P.GetTool(ToolType.Normal, 1).count);
+            Assert.Equal(1, P.GetTool(ToolType.Normal, 2).count);
+        }
+    }
+}
