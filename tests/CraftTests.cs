@@ -99,5 +99,75 @@ namespace GameTests
             Assert.Equal(0, P.GetTool(ToolType.Normal, 1).count);
             Assert.Equal(1, P.GetTool(ToolType.Normal, 2).count);
         }
+
+        static string[] Taps(int part, int count)
+        {
+            return Enumerable.Repeat("ShapePartView[" + part + "].OnPointerClick", count).ToArray();
+        }
+
+        [Fact]
+        public void ShapeBlueprintPreviewsAndBuildingItSpendsAToolATapUntilCrafted()
+        {
+            Start("DrawingPanelView.OnGoldClick", "StoreItemView[1].OnBuyItem", "StorePanelView.Close");
+            P.AddShapeDrawing(P.shapeDrawingsList[0]);
+            string screen = Play.Do("DrawingPanelView.OnShapeTabClick", "ShapeItemView[0].OnPointerClick", "frames", "90");
+            Assert.Contains("txt_Craft: \"" + Text((int)TextLabel.obtain) + "\"", screen);
+            Assert.Contains("txtCount: \"30\"", screen);
+            Assert.Equal(0f, Play.Find<ShapePartView>(2).tirTransform.localScale.x);
+            Play.Do("ShapeDrawPanelView.OnViewFullShape");
+            Assert.Equal(1f, Play.Find<ShapePartView>(2).tirTransform.localScale.x);
+
+            Play.Do("ShapeDrawPanelView.OnCraft", "frames", "90");
+            Play.Do(Taps(0, 10).Concat(Taps(1, 10)).ToArray());
+            Assert.Contains(Text(230), Play.Do(Taps(2, 1)));
+            Play.Do("frames", "160");
+            Assert.Equal(0, P.GetTool(ToolType.Normal, 1).count);
+            Assert.Equal(2, P.GetEditShape(1).partsJSONStr.Split("\"v\":10").Length - 1);
+
+            Play.Do("ShapePanelView.OnOpenDrawingPanel", "frames", "90", "DrawingPanelView.OnGoldClick", "StoreItemView[1].OnBuyItem", "StorePanelView.Close",
+                "ShapeItemView[0].OnPointerClick", "frames", "90", "ShapeDrawPanelView.OnCraft", "frames", "90");
+            Play.Do(Taps(2, 10));
+            Assert.False(P.shapeDrawingList[0].isCraft);
+            Assert.DoesNotContain("error:", Play.Do("frames", "160"));
+            Assert.True(Play.Game.mainApp.gameController.model.shapeAreaView.effectFolder.activeSelf);
+            Play.Restart();
+            Assert.True(P.shapeDrawingList[0].isCraft);
+            Assert.Null(P.GetEditShape(1));
+            Assert.Equal(0, P.GetTool(ToolType.Normal, 1).count);
+        }
+
+        [Fact]
+        public void LevelUpOfABlockAndAShapeBlueprintTakesCopiesGoldAndRaisesStats()
+        {
+            Play.Start("MainMenuPanelView.OnGold", Open, "frames", "90");
+            P.SetCraftShapeDrawing(P.AddShapeDrawing(P.shapeDrawingsList[0]));
+            int copies = P.BlockList[0].drawing.count;
+            string screen = Play.Do("DrawingItemView[4].OnPointerClick", "frames", "90", "BlockPanelView.OnLevelUp", "frames", "150");
+            Assert.Contains("txtLevelCount: \"1\"", screen);
+            Assert.Contains("DrawingPanelView", Play.Do("LevelUpPanelView.OnPointerUp", "frames", "90"));
+            Play.Do("DrawingPanelView.OnShapeTabClick", "ShapeItemView[0].OnPointerClick", "frames", "90", "ShapeDrawPanelView.OnLevelUp", "frames", "150");
+
+            Play.Restart(Open, "frames", "90", "DrawingItemView[4].OnPointerClick", "frames", "90");
+            Assert.Equal(1100 - 5 - 10, P.gold);
+            Assert.Equal(1, P.BlockList[0].drawing.level);
+            Assert.Equal(copies - 1, P.BlockList[0].drawing.count);
+            Assert.Equal(55, P.BlockList[0].health);
+            Assert.Equal(1, P.shapeDrawingList[0].level);
+            Assert.False(Play.Find<BlockPanelView>().btn_UpLevel.interactable);
+        }
+
+        [Fact]
+        public void BuyingASkinTakesItsGoldAndTooLittleGoldBuysNothing()
+        {
+            string[] buy = { Open, "frames", "90", "DrawingPanelView.OnSkinTabClick", "SkinItemView[1].OnPointerClick", "frames", "90", "SkinPanelView.OnBuy" };
+            Play.Start(buy);
+            Assert.Equal(100, P.gold);
+            Assert.False(P.skinList[1].isCraft);
+
+            Play.Restart(new[] { "MainMenuPanelView.OnGold" }.Concat(buy).ToArray());
+            Play.Restart();
+            Assert.Equal(1100 - P.skinList[1].count, P.gold);
+            Assert.True(P.skinList[1].isCraft);
+        }
     }
 }
