@@ -186,6 +186,7 @@ namespace Host
         {
             "NumaInfoPanelView.healthView", "NumaInfoPanelView.definitionView", "NumaInfoPanelView.cargoView", "NumaInfoPanelView.speedView",
             "PanelView.goldView",
+            "DrawingPanelView.blockTabButton", "DrawingPanelView.shapeTabButton", "DrawingPanelView.resTabButton", "DrawingPanelView.skinTabButton",
         };
 
         /// <summary>Types whose objects the scene keeps hidden until the code opens them (held by an mvc.Model).</summary>

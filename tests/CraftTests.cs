@@ -29,6 +29,9 @@ namespace GameTests
             int blocks = P.DriveBlockList.Count + P.BlockList.Count + P.SideLeftBlockList.Count + P.SideRightBlockList.Count + P.DronList.Count;
             Assert.Equal(blocks, Host.Program.Active("DrawingItemView").Count());
             Assert.True(Play.Find<DrawingItemView>(8).imgIsNew.gameObject.activeSelf);
+            DrawingPanelView panel = Play.Find<DrawingPanelView>();
+            Assert.Equal(new[] { true, false, false, true }, new[] { panel.blockTabButton, panel.shapeTabButton, panel.resTabButton, panel.skinTabButton }
+                .Select(tab => tab.imgIsNew.gameObject.activeSelf));
 
             screen = Play.Do("DrawingItemView[8].OnPointerClick", "frames", "90");
             Assert.Contains("txt_Header: \"" + Text(P.BlockList[4].nameID) + "\"", screen);
