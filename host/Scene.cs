@@ -43,6 +43,7 @@ namespace Host
             { "StorePanelView", typeof(Game.BGView) },
             { "HelpPanelView", typeof(Game.BGView) },
             { "StatisticPanelView", typeof(Game.BGView) },
+            { "HomePanelView", typeof(Game.NoTouchPanelView) },
         };
 
         /// <summary>The prefabs: GameObject (or Transform) fields that the code instantiates, and the component each holds.</summary>

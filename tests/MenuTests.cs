@@ -155,6 +155,15 @@ namespace GameTests
         }
 
         [Fact]
+        public void PointerOverANoTouchPanelKeepsTheWorldFromTaps()
+        {
+            Play.Start("MainMenuPanelView.OnOpenHomePoint", "frames", "150", "NoTouchPanelView.OnPointerEnter");
+            Assert.DoesNotContain("TunnelPanelView", Play.Do("DirectionButton[1].OnPointerUp"));
+
+            Assert.Contains("TunnelPanelView", Play.Do("NoTouchPanelView.OnPointerExit", "DirectionButton[1].OnPointerUp"));
+        }
+
+        [Fact]
         public void SettingsChangeTheProfileAndKeepItAfterARestart()
         {
             Play.Start("MainMenuPanelView.OnOpenSettings",
