@@ -254,6 +254,11 @@ namespace Host
                 {
                     value = (LayerMask)int.Parse(text);
                 }
+                else if (typeof(Component).IsAssignableFrom(type))
+                {
+                    value = Thing(text).GetComponent(type);
+                    return value != null;
+                }
                 else if (type == typeof(Vector3))
                 {
                     float[] v = text.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
@@ -273,6 +278,14 @@ namespace Host
             {
                 return false;
             }
+        }
+
+        /// <summary>A scene object named in a command: an active object's name, or the object of Type (Type[N]: the N-th).</summary>
+        static GameObject Thing(string text)
+        {
+            GameObject named = StandIn.Objects.FirstOrDefault(go => go.activeInHierarchy && go.name == text);
+            Match m = Regex.Match(text, @"^(\w+)(?:\[(\d+)\])?$");
+            return named ?? Find(m.Groups[1].Value, m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 0).gameObject;
         }
 
         /// <summary>The screen: each active panel with the texts and values it shows; the gold; what went wrong.</summary>

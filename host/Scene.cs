@@ -98,7 +98,8 @@ namespace Host
             { "TunnelView.finishSprintLevelEffect", null },
             { "TunnelView.platformPrefab", typeof(Game.PlatformView) },
             { "TunnelView.pointPrefab", typeof(Game.SpawnPointView) },
-            { "TunnelView.panelPrefab", typeof(Game.FinishPlatformView) },
+            { "TunnelView.startPlatformPrefab", typeof(Game.FinishPlatformView) },
+            { "TunnelView.finishPlatformPrefab", typeof(Game.FinishPlatformView) },
             { "WorkshopPanelView.propertyPrefab", typeof(Game.PropertyView) },
             { "UtilityShapeBuilder.partPrefab", typeof(UtilPartView) },
         };
@@ -168,21 +169,47 @@ namespace Host
             { "tunnel_enter_1", typeof(Game.ExitView) },
         };
 
+        /// <summary>Objects that physics finds (Raycast, OverlapSphere, triggers): a Collider beside the component of that
+        /// type, and the object's tag and layer (8 the vehicle, 9 enemies, 10 drops; the finish platform sets 12 itself).</summary>
+        static readonly List<Tuple<Type, string, int>> Bodies = new List<Tuple<Type, string, int>>
+        {
+            Tuple.Create(typeof(Game.NumaView), "Untagged", 8),
+            Tuple.Create(typeof(Game.EnemyView), "enemy", 9),
+            Tuple.Create(typeof(Game.DropView), "drop", 10),
+            Tuple.Create(typeof(Game.TilePlatformView), "Untagged", 0),
+        };
+
         /// <summary>Arrays of the scene with more than one element: each element's inspector value ("member value"); each is its own object.</summary>
         static readonly Dictionary<string, string[]> Elements = new Dictionary<string, string[]>
         {
             { "LevelView.dirButtonList", new[] { "direction Left", "direction Right", "direction Up", "direction Down" } },
             { "SignPostView.pointerList", new[] { "direction Left", "direction Right", "direction Up", "direction Down" } },
             { "LevelView.numaPoints", new[] { "localPosition 0,0,0", "localPosition 0,0,4" } },
+            { "NumaView.blockPoints", new[] { "index 1", "index 2", "index 3" } },
         };
 
-        /// <summary>The inspector values of the scene and its prefabs that the jobs need (the rest keep their defaults).</summary>
+        /// <summary>The inspector values of the scene and its prefabs that the jobs need (the rest keep their defaults);
+        /// "object:Type.field" is the value on the object of that name alone (a prefab is named by its field).</summary>
         static readonly Dictionary<string, Func<object>> Values = new Dictionary<string, Func<object>>
         {
             { "GameController.tierColors", () => new[] { Color.white, Color.white, Color.blue, Color.red, Color.black } },
             { "GameController.tierMaterial", () => Enumerable.Range(0, 5).Select(i => new Material { name = "tier_" + i }).ToArray() },
             { "TravelTrack.enemyType", () => Game.EnemyType.Moved },
             { "BlockPointView.type", () => Game.BlockPointType.Center },
+            { "NumaView.platformMask", () => (LayerMask)(1 | 1 << 12) },
+            { "finishPlatformPrefab:FinishPlatformView.layerMask", () => 12 },
+            { "PlatformView.tileWidth", () => 1f },
+            { "PlatformView.tileHeight", () => 1f },
+            { "FinishPlatformView.tileWidth", () => 1f },
+            { "FinishPlatformView.tileHeight", () => 1f },
+            { "CenterBlockView.targetMask", () => (LayerMask)(1 << 9) },
+            { "SideBlockView.targetMask", () => (LayerMask)(1 << 9) },
+            { "DronView.targetMask", () => (LayerMask)(1 << 10) },
+            { "DronView.dronType", () => Game.DronType.Collector },
+            { "TurretBlockView.targetMask", () => (LayerMask)(1 << 8) },
+            { "FlyBlockView.targetMask", () => (LayerMask)(1 << 8) },
+            { "BunkerBlockView.targetMask", () => (LayerMask)(1 << 8) },
+            { "EnemyView.targetMask", () => (LayerMask)(1 << 8) },
         };
 
         /// <summary>Unity components that a game component's object holds beside it (the code GetComponent()s them).</summary>
@@ -198,6 +225,7 @@ namespace Host
             "NumaInfoPanelView.healthView", "NumaInfoPanelView.definitionView", "NumaInfoPanelView.cargoView", "NumaInfoPanelView.speedView",
             "PanelView.goldView",
             "DrawingPanelView.blockTabButton", "DrawingPanelView.shapeTabButton", "DrawingPanelView.resTabButton", "DrawingPanelView.skinTabButton",
+            "TunnelPanelView.healtSlider", "TunnelPanelView.defSlider", "EnemyView.blockPoints",
         };
 
         /// <summary>Types whose objects the scene keeps hidden until the code opens them (held by an mvc.Model).</summary>
@@ -317,11 +345,17 @@ namespace Host
             {
                 c.gameObject.AddComponent(beside);
             }
+            foreach (Tuple<Type, string, int> body in Bodies.Where(b => b.Item1.IsInstanceOfType(c)))
+            {
+                c.gameObject.AddComponent<Collider>();
+                c.gameObject.tag = body.Item2;
+                c.gameObject.layer = body.Item3;
+            }
             for (Type type = c.GetType(); type != null && type.Assembly != typeof(MonoBehaviour).Assembly; type = type.BaseType)
             {
-                foreach (KeyValuePair<string, Func<object>> v in Values.Where(v => v.Key.StartsWith(type.Name + ".")))
+                foreach (KeyValuePair<string, Func<object>> v in Values.Where(v => v.Key.StartsWith(type.Name + ".") || v.Key.StartsWith(c.name + ":" + type.Name + ".")))
                 {
-                    type.GetField(v.Key.Substring(type.Name.Length + 1)).SetValue(c, v.Value());
+                    type.GetField(v.Key.Substring(v.Key.LastIndexOf('.') + 1)).SetValue(c, v.Value());
                 }
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
