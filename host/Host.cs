@@ -21,6 +21,7 @@ namespace Host
             "  scene NAME              load a scene first (Main, the default; Logo; Utility; UtilityShapeBuilder; ShapePanelView)\n" +
             "  set Type.field VALUE    set an inspector value (before any other command: before the scene wakes)\n" +
             "  Type.Method [ARG ...]   a click: call the method on the scene's active object of that type (Type[N]: the N-th)\n" +
+            "                          (a component argument: a scene object's name, or Type / Type[N] of one of its components)\n" +
             "  frames N                run N frames (30 a second)\n" +
             "  mouse down|move|up X Y  the mouse (button 0) at screen point X Y, then a frame\n" +
             "  quiet                   no game log on stderr";
