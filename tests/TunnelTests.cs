@@ -298,6 +298,21 @@ namespace GameTests
         }
 
         [Fact]
+        public void DropsOfALostRunDoNotCountInTheNextSprintStage()
+        {
+            Start("TunnelPanelView.OnPointerClick");
+            Touch("NumaView", FirstDrop(DropType.BlockDriwing));
+            UntilGameOver();
+
+            string screen = Play.Do("GameOverPanelView.OnClose", "HomePanelView.OnOpenMainMenu", "MainMenuPanelView.OnOpenSprint", "frames", "150",
+                "TunnelPanelView.OnPointerClick", "TunnelPanelView.OnUp", "frames", "250");
+
+            Assert.Contains("txt_finishGoldCount: \"+0\"", screen);
+            Assert.Equal(2, Play.Find<TunnelView>().GetCurrentTunnelSet().CurrentLevelIndex);
+            Assert.DoesNotContain("error:", screen);
+        }
+
+        [Fact]
         public void PauseStopsTimeAndResumeSettingsLevelAndMainMenuWork()
         {
             string screen = Start("TunnelPanelView.OnPointerClick", "TunnelPanelView.OnUp", "TunnelPanelView.OnPause");

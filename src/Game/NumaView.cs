@@ -271,7 +271,7 @@ namespace Game
       SetBlockForwardDir();
       isDead = false;
       SetState(ActorState.Move);
-      ClearDrop();
+      ClearDropList();
     }
     
     #region IDamage implementation
