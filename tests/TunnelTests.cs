@@ -10,7 +10,7 @@ namespace GameTests
     public class TunnelTests
     {
         /// <summary>The camp's right exit (to level 1) tapped, the wait overlay gone.</summary>
-        static readonly string[] Enter = { "set", "DirectionButton.direction", "Right", "MainMenuPanelView.OnOpenHomePoint", "DirectionButton.OnPointerUp", "frames", "150" };
+        static readonly string[] Enter = { "MainMenuPanelView.OnOpenHomePoint", "DirectionButton[1].OnPointerUp", "frames", "150" };
 
         /// <summary>The vehicle rises over every gap (no animation ends the rise here) until the finish platform lies
         /// below, then the rise's animation ends (its blocks go up and back to 0).</summary>
@@ -181,17 +181,17 @@ namespace GameTests
         [Fact]
         public void ACollectorDroneFetchesADropAndComesBack()
         {
-            Play.Start(Enter.Take(4).ToArray());
+            Play.Start(Enter.Take(1).ToArray());
             Block drone = Play.Game.subjects.DronList[0].GetClone();
             drone.index = 3;
             Play.Game.currentProfile.GetCurrentSet().BlockList.Add(drone);
-            Play.Do(Enter.Skip(4).Concat(new[] { "TunnelPanelView.OnPointerClick", "TunnelPanelView.OnUp", "frames", "120" }).ToArray());
+            Play.Do(Enter.Skip(1).Concat(new[] { "TunnelPanelView.OnPointerClick", "TunnelPanelView.OnUp" }).ToArray());
             DronView view = Play.Find<DronView>();
-            DropView drop = view.Target.GetComponent<DropView>();
-            for (int i = 0; i < 60 && (view.transform.position - drop.transform.position).magnitude > 0.5f; i++)
+            for (int i = 0; i < 300 && (view.Target == null || (view.transform.position - view.Target.position).magnitude > 0.5f); i++)
             {
                 Play.Do("frames", "1");
             }
+            DropView drop = view.Target.GetComponent<DropView>();
 
             Touch("DronView", drop);
 
@@ -234,19 +234,17 @@ namespace GameTests
         [Fact]
         public void AFinishAtTheCampBanksTheCargo()
         {
-            Play.Start("MainMenuPanelView.OnOpenHomePoint");
+            Start(new[] { "TunnelPanelView.OnPointerClick" }.Concat(ToFinish).ToArray());
+            Play.Do("FinishTunnelPanelView.OnPointerUp", "FinishTunnelPanelView.OnPointerUp", "ResView.OnPointerDown", "frames", "150", "ResView.OnPointerUp");
             Profile profile = Play.Game.currentProfile;
-            Resource cargo = Play.Game.subjects.ResourceList[0].GetClone();
-            cargo.count = 5;
-            int banked = profile.ResourceList.First(r => r.type == cargo.type && r.tier == cargo.tier).count;
-            profile.numa.ResourceList.Add(cargo);
-            // What the exit from level 1 to the camp calls (DirectionButton.OnPointerUp).
-            Play.Game.mainApp.menuController.OpenTunnelView(profile.currentMap.GetLevel(1), profile.currentMap.GetLevel(0));
+            Resource cargo = profile.numa.ResourceList.Single();
+            int banked = profile.ResourceList.First(r => r.type == cargo.type && r.tier == cargo.tier).count + cargo.count;
 
-            string screen = Play.Do(new[] { "frames", "150", "TunnelPanelView.OnPointerClick" }.Concat(ToFinish).ToArray());
+            // Level 1's left exit leads back to the camp.
+            string screen = Play.Do(new[] { "DirectionButton[0].OnPointerUp", "frames", "150", "TunnelPanelView.OnPointerClick" }.Concat(ToFinish).ToArray());
 
             Assert.Contains("FinishTunnelPanelView", screen);
-            Assert.Equal(banked + 5, profile.ResourceList.First(r => r.type == cargo.type && r.tier == cargo.tier).count);
+            Assert.Equal(banked, profile.ResourceList.First(r => r.type == cargo.type && r.tier == cargo.tier).count);
             Assert.Empty(profile.numa.ResourceList);
             screen = Play.Do("FinishTunnelPanelView.OnPointerUp", "frames", "30", "FinishTunnelPanelView.OnPointerUp", "FinishTunnelPanelView.OnPointerUp");
             Assert.Contains("HomePanelView", screen);
@@ -332,7 +330,7 @@ namespace GameTests
             Assert.DoesNotContain("PausePanelView", screen);
             Assert.Equal(1f, Time.timeScale);
 
-            screen = Play.Do(Enter.Skip(4).Concat(new[] { "TunnelPanelView.OnPointerClick", "TunnelPanelView.OnPause", "PausePanelView.OnGoToMainMenu" }).ToArray());
+            screen = Play.Do(Enter.Skip(1).Concat(new[] { "TunnelPanelView.OnPointerClick", "TunnelPanelView.OnPause", "PausePanelView.OnGoToMainMenu" }).ToArray());
             Assert.Contains("MainMenuPanelView", screen);
             Assert.DoesNotContain("TunnelPanelView", screen);
             Assert.Equal(1f, Time.timeScale);
