@@ -181,16 +181,13 @@ namespace UnityEngine
             {
                 return;
             }
-            for (Type type = from.GetType(); type != null && type != typeof(Component); type = type.BaseType)
+            // The engine's own bookkeeping (Component's object, MonoBehaviour's awake and start flags) stays the copy's.
+            for (Type type = from.GetType(); type != typeof(MonoBehaviour) && type != typeof(Component); type = type.BaseType)
             {
                 bool standIn = type.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || (!standIn && !IsSerialized(f)))
-                    {
-                        continue;
-                    }
-                    if (standIn && (f.FieldType == typeof(GameObject) || f.Name == "m_coroutines"))
                     {
                         continue;
                     }
