@@ -177,12 +177,18 @@ namespace Host
                 }
                 foreach (Component c in go.GetComponents<Component>())
                 {
-                    if (c.GetType().Name == typeName || c.GetType().FullName == typeName)
+                    if (IsA(c, typeName))
                     {
                         yield return c;
                     }
                 }
             }
+        }
+
+        /// <summary>A command names a type by its class name or full name.</summary>
+        public static bool IsA(Component c, string typeName)
+        {
+            return c.GetType().Name == typeName || c.GetType().FullName == typeName;
         }
 
         /// <summary>Calls the method with the arguments converted to its parameters; a missing PointerEventData is a new one.</summary>
@@ -221,8 +227,7 @@ namespace Host
                     }
                     catch (TargetInvocationException ex)
                     {
-                        StandIn.Errors.Add(ex.InnerException);
-                        Debug.LogError(ex.InnerException.GetType().Name + ": " + ex.InnerException.Message + "\n" + ex.InnerException.StackTrace);
+                        StandIn.LogException(ex.InnerException);
                         return null;
                     }
                 }

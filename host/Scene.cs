@@ -239,7 +239,6 @@ namespace Host
         public static string Name { get; private set; }
         static GameObject s_prefabs;
         static Dictionary<Type, Component> s_scene;
-        static string s_sceneName;
 
         /// <summary>Destroys the current scene and loads the named one, as SceneManager would; the set commands are
         /// inspector values, in place before the scene wakes.</summary>
@@ -256,7 +255,6 @@ namespace Host
                 StandIn.DestroyNow(s_prefabs);
             }
             Name = name;
-            s_sceneName = name;
             s_scene = new Dictionary<Type, Component>();
             s_prefabs = new GameObject("Prefabs");
             s_prefabs.SetActive(false);
@@ -293,7 +291,7 @@ namespace Host
             }
             string member = m.Groups[3].Value;
             List<Component> all = StandIn.Objects.SelectMany(go => go.GetComponents<Component>())
-                .Where(c => c.GetType().Name == m.Groups[1].Value || c.GetType().FullName == m.Groups[1].Value).ToList();
+                .Where(c => Program.IsA(c, m.Groups[1].Value)).ToList();
             if (all.Count == 0)
             {
                 all = StandIn.Objects.Where(go => go.activeInHierarchy && go.name == m.Groups[1].Value)
@@ -359,7 +357,7 @@ namespace Host
                 }
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!IsInspectorField(f) || Unset.Contains(s_sceneName + ":" + type.Name + "." + f.Name))
+                    if (!IsInspectorField(f) || Unset.Contains(Name + ":" + type.Name + "." + f.Name))
                     {
                         continue;
                     }
@@ -568,9 +566,9 @@ namespace Host
                 case "appPrefabs":
                     return DataNames("prefab", "PrefabList", "bordure", "enterPrefab").Select(n => MakePrefab(n, DataPrefab(n))).ToArray();
                 case "appSprites":
-                    return DataNames("icon", "sprite").Select(n => new Sprite { name = n }).ToArray();
+                    return DataNames("icon").Select(n => new Sprite { name = n }).ToArray();
                 case "appMaterials":
-                    return DataNames("material", "skyMaterial").Select(n => new Material { name = n }).ToArray();
+                    return DataNames("material").Select(n => new Material { name = n }).ToArray();
                 case "fontList":
                     return DataNames("fontName").Select(n => new Font { name = n }).ToArray();
             }
