@@ -23,7 +23,7 @@ namespace Host
             "  Type.Method [ARG ...]   a click: call the method on the scene's active object of that type (Type[N]: the N-th)\n" +
             "                          (a component argument: a scene object's name, or Type / Type[N] of one of its components)\n" +
             "  frames N                run N frames (30 a second)\n" +
-            "  mouse down|move|up X Y  the mouse (button 0) at screen point X Y, then a frame\n" +
+            "  touch began|moved|ended X Y  one finger at screen point X Y, then a frame (held until ended)\n" +
             "  quiet                   no game log on stderr";
 
         /// <summary>Frames run after a scene loads, so its opening screen settles.</summary>
@@ -54,6 +54,7 @@ namespace Host
         public static void NewProcess()
         {
             StandIn.Reset(0);
+            s_oneShotsShown = s_atPointShown = 0;
             foreach (Type t in typeof(GameManeger).Assembly.GetTypes())
             {
                 Type b = t.BaseType;
@@ -106,7 +107,7 @@ namespace Host
             List<List<string>> commands = new List<List<string>>();
             foreach (string a in args)
             {
-                bool starts = commands.Count == 0 || a == "frames" || a == "set" || a == "scene" || a == "mouse" || a == "quiet"
+                bool starts = commands.Count == 0 || a == "frames" || a == "set" || a == "scene" || a == "touch" || a == "quiet"
                     || (Click.IsMatch(a) && !char.IsDigit(a[0]) && !(commands.Last()[0] == "set" && commands.Last().Count < 3));
                 if (starts)
                 {
@@ -139,10 +140,13 @@ namespace Host
                     Scene.Load(c[1], new List<string[]>());
                     StandIn.RunFrames(SettleFrames);
                     return;
-                case "mouse":
-                    StandIn.mousePosition = new Vector3(float.Parse(c[2], CultureInfo.InvariantCulture), float.Parse(c[3], CultureInfo.InvariantCulture), 0f);
-                    StandIn.mouseButton = c[1] != "up";
+                case "touch":
+                    Vector2 at = new Vector2(float.Parse(c[2], CultureInfo.InvariantCulture), float.Parse(c[3], CultureInfo.InvariantCulture));
+                    TouchPhase phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), c[1], true);
+                    Vector2 last = StandIn.touches.Length > 0 ? StandIn.touches[0].position : at;
+                    StandIn.touches = new[] { new Touch { phase = phase, position = at, deltaPosition = at - last } };
                     StandIn.RunFrame();
+                    StandIn.touches = phase == TouchPhase.Ended ? new Touch[0] : new[] { new Touch { phase = TouchPhase.Stationary, position = at } };
                     return;
             }
             Match m = Click.Match(c[0]);
@@ -286,15 +290,20 @@ namespace Host
             }
         }
 
-        /// <summary>A scene object named in a command: an active object's name, or the object of Type (Type[N]: the N-th).</summary>
+        /// <summary>A scene object named in a command: an object's name (an active one first: before the scene wakes, none
+        /// is), or the object of Type (Type[N]: the N-th).</summary>
         static GameObject Thing(string text)
         {
-            GameObject named = StandIn.Objects.FirstOrDefault(go => go.activeInHierarchy && go.name == text);
+            GameObject named = StandIn.Objects.Where(go => go.name == text).OrderBy(go => !go.activeInHierarchy).FirstOrDefault();
             Match m = Regex.Match(text, @"^(\w+)(?:\[(\d+)\])?$");
             return named ?? Find(m.Groups[1].Value, m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 0).gameObject;
         }
 
-        /// <summary>The screen: each active panel with the texts and values it shows; the gold; what went wrong.</summary>
+        /// <summary>The sounds played so far that a screen has shown.</summary>
+        static int s_oneShotsShown, s_atPointShown;
+
+        /// <summary>The screen: each active panel with the texts and values it shows; the frame rate; the gold; the music
+        /// and the sounds played since the last screen; what went wrong.</summary>
         public static string Screen()
         {
             StringBuilder sb = new StringBuilder();
@@ -313,6 +322,18 @@ namespace Host
             {
                 sb.AppendLine("playing: " + a.clip.name + " (volume " + a.volume.ToString("0.##", CultureInfo.InvariantCulture) + ")");
             }
+            foreach (FPSViewer fps in Active("FPSViewer").ToList())
+            {
+                sb.AppendLine("FPSViewer: \"" + ((FPSViewer)fps).txtFPSValue.text + "\"");
+            }
+            IEnumerable<string> sounds = AudioSource.oneShots.Skip(s_oneShotsShown).Select(c => c?.name + " (one-shot)")
+                .Concat(AudioSource.playedAtPoint.Skip(s_atPointShown).Select(c => c?.name + " (at a point)"));
+            foreach (IGrouping<string, string> sound in sounds.GroupBy(x => x))
+            {
+                sb.AppendLine("sound: " + sound.Key + (sound.Count() > 1 ? " x" + sound.Count() : ""));
+            }
+            s_oneShotsShown = AudioSource.oneShots.Count;
+            s_atPointShown = AudioSource.playedAtPoint.Count;
             foreach (string r in StandIn.Requests)
             {
                 sb.AppendLine("asked: " + r);
@@ -348,6 +369,7 @@ namespace Host
                 else if (c is Slider) v = "slider " + ((Slider)c).value.ToString(CultureInfo.InvariantCulture);
                 else if (c is Toggle) v = "toggle " + (((Toggle)c).isOn ? "on" : "off");
                 else if (c is Dropdown) v = "dropdown " + ((Dropdown)c).value + " of (" + string.Join(", ", ((Dropdown)c).options) + ")";
+                else if (c is Selectable && !((Selectable)c).interactable) v = "not interactable";
                 if (v != null)
                 {
                     sb.AppendLine("  " + go.name + ": " + v);

@@ -13,19 +13,21 @@ namespace Host
 {
     public static class Scene
     {
-        /// <summary>Each scene's root components; fields left unset in that scene.</summary>
+        /// <summary>Each scene's root components; fields left unset in that scene ("Scene:Type.field") or on the object of
+        /// that name (the test scene's enemy whose state OnChange sets has no block points).</summary>
         static readonly Dictionary<string, Type[]> Roots = new Dictionary<string, Type[]>
         {
             { "Main", new[] { typeof(Game.MainApp), typeof(Game.Test_Script), typeof(FPSViewer), typeof(EmitPlayAudio), typeof(Game.ButtonView) } },
             { "Logo", new[] { typeof(Game.LogoPanelView), typeof(Game.MainApp) } },
             { "Utility", new[] { typeof(Utility) } },
             { "UtilityShapeBuilder", new[] { typeof(UtilityShapeBuilder) } },
-            { "ShapePanelView", new[] { typeof(ShapePanelView) } },
+            { "ShapePanelView", new[] { typeof(ShapePanelView), typeof(UtilityShapeBuilder) } },
         };
 
         static readonly HashSet<string> Unset = new HashSet<string>
         {
             "Logo:MainApp.menuController", "Logo:MainApp.gameController", "Logo:MainApp.tunnelController",
+            "enemyView:EnemyView.blockPoints",
         };
 
         /// <summary>Fields (in Own) that only the named holders fill, the others leave empty (a panel's own gold button).</summary>
@@ -179,13 +181,17 @@ namespace Host
             Tuple.Create(typeof(Game.TilePlatformView), "Untagged", 0),
         };
 
+        /// <summary>The vehicle's slots 1-7 (GameController.GetBlockTypeByIndex): drive, two blocks, two side blocks, two drones.</summary>
+        static readonly string[] Slots = Enumerable.Range(1, 7).Select(i => "index " + i).ToArray();
+
         /// <summary>Arrays of the scene with more than one element: each element's inspector value ("member value"); each is its own object.</summary>
         static readonly Dictionary<string, string[]> Elements = new Dictionary<string, string[]>
         {
             { "LevelView.dirButtonList", new[] { "direction Left", "direction Right", "direction Up", "direction Down" } },
             { "SignPostView.pointerList", new[] { "direction Left", "direction Right", "direction Up", "direction Down" } },
             { "LevelView.numaPoints", new[] { "localPosition 0,0,0", "localPosition 0,0,4" } },
-            { "NumaView.blockPoints", new[] { "index 1", "index 2", "index 3" } },
+            { "NumaView.blockPoints", Slots },
+            { "WorkshopView.workPointArray", Slots },
         };
 
         /// <summary>The inspector values of the scene and its prefabs that the jobs need (the rest keep their defaults);
@@ -210,13 +216,16 @@ namespace Host
             { "FlyBlockView.targetMask", () => (LayerMask)(1 << 8) },
             { "BunkerBlockView.targetMask", () => (LayerMask)(1 << 8) },
             { "EnemyView.targetMask", () => (LayerMask)(1 << 8) },
+            { "ShapePartView.tier", () => 1 },
         };
 
-        /// <summary>Unity components that a game component's object holds beside it (the code GetComponent()s them).</summary>
+        /// <summary>Components that a game component's object holds beside it (the code GetComponent()s them; the shape
+        /// tool's part is a shape part too, which ShapePanelView saves).</summary>
         static readonly Dictionary<Type, Type> Beside = new Dictionary<Type, Type>
         {
             { typeof(Game.SubjectSelectorView), typeof(Animator) },
             { typeof(Game.NumaView), typeof(Animator) },
+            { typeof(UtilPartView), typeof(Game.ShapePartView) },
         };
 
         /// <summary>Fields that hold their own object in the scene, though another field holds one of the same type.</summary>
@@ -226,6 +235,11 @@ namespace Host
             "PanelView.goldView",
             "DrawingPanelView.blockTabButton", "DrawingPanelView.shapeTabButton", "DrawingPanelView.resTabButton", "DrawingPanelView.skinTabButton",
             "TunnelPanelView.healtSlider", "TunnelPanelView.defSlider", "EnemyView.blockPoints",
+            "DrawingItemView.countSlider", "ShapeItemView.countSlider", "EmptyDrawingItemView.countSlider",
+            "BlockPanelView.goldLevelCount", "BlockPanelView.levelSlider", "BlockPanelView.toolCraftCount", "BlockPanelView.goldCraftCount",
+            "SkinPanelView.goldLevelCount", "ToolPanelView.toolCraftCount", "ToolPanelView.goldCraftCount", "ToolInfoPanelView.toolCraftCount",
+            "ShapeDrawPanelView.goldLevelCount", "ShapeDrawPanelView.levelSlider", "ShapeDrawPanelView.toolCraftCount",
+            "Test_Script.enemyView", "Test_Script.enemyView2", "Test_Script.enemyView3",
         };
 
         /// <summary>Types whose objects the scene keeps hidden until the code opens them (held by an mvc.Model).</summary>
@@ -341,7 +355,11 @@ namespace Host
             Type beside;
             if (Beside.TryGetValue(c.GetType(), out beside) && c.gameObject.GetComponent(beside) == null)
             {
-                c.gameObject.AddComponent(beside);
+                Component b = c.gameObject.AddComponent(beside);
+                if (beside.Assembly != typeof(MonoBehaviour).Assembly)
+                {
+                    Fill(b, scope);
+                }
             }
             foreach (Tuple<Type, string, int> body in Bodies.Where(b => b.Item1.IsInstanceOfType(c)))
             {
@@ -357,7 +375,7 @@ namespace Host
                 }
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!IsInspectorField(f) || Unset.Contains(Name + ":" + type.Name + "." + f.Name))
+                    if (!IsInspectorField(f) || Unset.Contains(Name + ":" + type.Name + "." + f.Name) || Unset.Contains(c.name + ":" + type.Name + "." + f.Name))
                     {
                         continue;
                     }

@@ -9,7 +9,7 @@ namespace GameTests
     {
         const string Open = "MenuController.OpenDrawingPanelView";
         /// <summary>+1000 gold and random block drawings, the catalogue, then 10 tier-1 tools bought in its store.</summary>
-        static readonly string[] GoldAndTools = { "MainMenuPanelView.OnGold", Open, "frames", "90", "DrawingPanelView.OnGoldClick",
+        internal static readonly string[] GoldAndTools = { "MainMenuPanelView.OnGold", Open, "frames", "90", "DrawingPanelView.OnGoldClick",
             "StoreItemView[1].OnBuyItem", "StorePanelView.Close" };
 
         static Profile P { get { return Play.Game.currentProfile; } }
@@ -29,6 +29,7 @@ namespace GameTests
             int blocks = P.DriveBlockList.Count + P.BlockList.Count + P.SideLeftBlockList.Count + P.SideRightBlockList.Count + P.DronList.Count;
             Assert.Equal(blocks, Host.Program.Active("DrawingItemView").Count());
             Assert.True(Play.Find<DrawingItemView>(8).imgIsNew.gameObject.activeSelf);
+            Assert.Contains("txt_Value: \"" + P.BlockList[4].drawing.count + "/" + P.BlockList[4].drawing.GetNextLevelCount() + "\"", screen);
             DrawingPanelView panel = Play.Find<DrawingPanelView>();
             Assert.Equal(new[] { true, false, false, true }, new[] { panel.blockTabButton, panel.shapeTabButton, panel.resTabButton, panel.skinTabButton }
                 .Select(tab => tab.imgIsNew.gameObject.activeSelf));
@@ -163,7 +164,9 @@ namespace GameTests
         public void BuyingASkinTakesItsGoldAndTooLittleGoldBuysNothing()
         {
             string[] buy = { Open, "frames", "90", "DrawingPanelView.OnSkinTabClick", "SkinItemView[1].OnPointerClick", "frames", "90", "SkinPanelView.OnBuy" };
-            Play.Start(buy);
+            string screen = Play.Start(buy);
+            Assert.Contains("txtCount: \"" + P.skinList[1].count + "\"", screen);
+            Assert.Contains("btn_Buy: not interactable", screen);
             Assert.Equal(100, P.gold);
             Assert.False(P.skinList[1].isCraft);
 

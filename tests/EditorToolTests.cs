@@ -101,28 +101,16 @@ namespace GameTests
             string path = Application.dataPath + "/Data/Shapes/Shape_1.xml";
             Restoring(new[] { path }, () =>
             {
-                Play.Start("scene", "ShapePanelView");
-                Transform root = Play.Find<ShapePanelView>().rootShape;
-                root.position = new Vector3(1, 0, 0);
-                foreach (Vector3 pos in new[] { new Vector3(1.5f, 0.237f, 2), new Vector3(0, -0.505f, 0) })
-                {
-                    GameObject go = new GameObject("part");
-                    go.transform.SetParent(root, false);
-                    go.transform.position = pos;
-                    ShapePartView part = go.AddComponent<ShapePartView>();
-                    part.type = 1;
-                    part.tier = 1;
-                }
-
-                string screen = Play.Do("ShapePanelView.OnBuildShape");
+                string screen = Play.Start("scene", "ShapePanelView", "set", "UtilityShapeBuilder.laerWidth", "3", "set", "UtilityShapeBuilder.laerHeight", "1",
+                    "set", "UtilityShapeBuilder.shapeFolder", "rootShape", "frames", "1", "set", "rootShape.localPosition", "0.505,0,0",
+                    "UtilityShapeBuilder.OnBuild", "UtilPartView[1].OnPointerClick", "ShapePanelView.OnBuildShape");
 
                 Assert.DoesNotContain("error:", screen);
                 Shape shape = Singleton<IOManeger>.Instance.LoadObject<Shape>(path);
                 List<Part> list = JsonUtility.FromJson<Parts>(shape.partsJSONStr).PartList;
                 Assert.Equal(new[] { 0, 1 }, list.Select(p => p.i));
-                Assert.Equal(new[] { 50f, 23f, 200f }, new[] { list[0].x, list[0].y, list[0].z });
-                Assert.Equal(new[] { -100f, -50f, 0f }, new[] { list[1].x, list[1].y, list[1].z });
-                Assert.All(list, p => Assert.Equal(1, p.type));
+                Assert.Equal(new[] { -50f, 0f, 0f }, new[] { list[0].x, list[0].y, list[0].z });
+                Assert.Equal(new[] { 149f, 0f, 0f }, new[] { list[1].x, list[1].y, list[1].z });
                 Tool tool = Assert.Single(shape.toolList);
                 Assert.Equal(ToolType.Normal, tool.type);
                 Assert.Equal(1, tool.tier);
@@ -160,8 +148,10 @@ namespace GameTests
         [Fact]
         public void FpsViewerShowsTheAverageFrameRate()
         {
-            Play.Start("frames", "30");
-            Assert.Equal("30 FPS", Play.Find<FPSViewer>().txtFPSValue.text);
+            string screen = Play.Start("MainMenuPanelView.OnOpenHomePoint", "DirectionButton[1].OnPointerUp", "frames", "150", "TunnelPanelView.OnPointerClick",
+                "TunnelPanelView.OnPause", "frames", "300");
+            Assert.Contains("FPSViewer: \"" + (int)(Time.frameCount / Time.time) + " FPS\"", screen);
+            Assert.DoesNotContain("FPSViewer: \"30 FPS\"", screen);
         }
 
         [Fact]

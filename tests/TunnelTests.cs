@@ -90,7 +90,7 @@ namespace GameTests
             Assert.Equal(2f, Numa.transform.position.x);
             Assert.Equal(0f, Numa.transform.position.z);
 
-            Play.Do("TunnelPanelView.OnPointerClick", "TunnelPanelView.OnLeft");
+            Play.Do("TunnelPanelView.OnPointerClick", "touch", "began", "540", "960", "touch", "moved", "400", "960", "touch", "ended", "400", "960");
             Assert.Equal(1f, Numa.transform.position.x);
             Play.Do("TunnelPanelView.OnRight", "TunnelPanelView.OnRight", "TunnelPanelView.OnRight", "TunnelPanelView.OnRight");
             Assert.Equal(4f, Numa.transform.position.x);
@@ -181,11 +181,12 @@ namespace GameTests
         [Fact]
         public void ACollectorDroneFetchesADropAndComesBack()
         {
-            Play.Start(Enter.Take(1).ToArray());
-            Block drone = Play.Game.subjects.DronList[0].GetClone();
-            drone.index = 3;
-            Play.Game.currentProfile.GetCurrentSet().BlockList.Add(drone);
-            Play.Do(Enter.Skip(1).Concat(new[] { "TunnelPanelView.OnPointerClick", "TunnelPanelView.OnUp" }).ToArray());
+            Play.Start(CraftTests.GoldAndTools.Concat(new[] { "DrawingItemView[20].OnPointerClick", "frames", "90", "BlockPanelView.OnCraft", "frames", "90",
+                "CraftPanelView.OnUpCount", "CraftPanelView.OnChangeCraftCount", "CraftButtonView.OnPointerUp", "frames", "300",
+                "MenuController.OpenWorkshopView", "WorkPointView[5].OnPointerUp", "WorkPointView[5].OnBlockChange", "SubjectItemView.OnChangeBlock",
+                "WorkshopPanelView.OnCurrentLevelViewOpen", "frames", "150", "DirectionButton[1].OnPointerUp", "frames", "150",
+                "TunnelPanelView.OnPointerClick", "TunnelPanelView.OnUp" }).ToArray());
+            Assert.Equal(BlockType.Dron, Play.Game.currentProfile.GetCurrentSet().GetBlockByIndex(6).type);
             DronView view = Play.Find<DronView>();
             for (int i = 0; i < 300 && (view.Target == null || (view.transform.position - view.Target.position).magnitude > 0.5f); i++)
             {

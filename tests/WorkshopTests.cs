@@ -3,41 +3,42 @@ using Xunit;
 
 namespace GameTests
 {
-    /// <summary>Workshop jobs K1-K5: the work point's slot index is a scene value (set before the scene wakes).</summary>
+    /// <summary>Workshop jobs K1-K5: the work points hold slots 1-7 in order (WorkPointView[N - 1] is slot N).</summary>
     public class WorkshopTests
     {
         static BlockSet Set { get { return Play.Game.currentProfile.GetCurrentSet(); } }
 
-        /// <summary>The workshop opened, the work point tapped and its block (or skin) list opened.</summary>
-        static string OpenList(string list)
+        /// <summary>The workshop opened, the slot's work point tapped and its block (or skin) list opened.</summary>
+        static string OpenList(int slot, string list)
         {
-            return Play.Do("MenuController.OpenWorkshopView", "WorkPointView.OnPointerUp", "WorkPointView." + list);
+            string point = "WorkPointView[" + (slot - 1) + "].";
+            return Play.Do("MenuController.OpenWorkshopView", point + "OnPointerUp", point + list);
         }
 
         /// <summary>Leaves the workshop for the camp (it saves), then starts again on the same data folder.</summary>
-        static void LeaveAndRestart(string slot = "0")
+        static void LeaveAndRestart()
         {
             Play.Do("WorkshopPanelView.OnCurrentLevelViewOpen");
-            Play.Restart("set", "WorkPointView.index", slot);
+            Play.Restart();
         }
 
         [Fact]
         public void K1_MountCraftedBlockInSlotThenRemoveIt()
         {
-            Play.Start("set", "WorkPointView.index", "3");
+            Play.Start();
             Profile p = Play.Game.currentProfile;
             p.SetCraftBlockDrawing(p.AddBlockDrawing(new Drawing { id = 3, blockType = BlockType.Block, tier = 1 }));
 
-            string screen = OpenList("OnBlockChange");
+            string screen = OpenList(3, "OnBlockChange");
             Assert.Contains("txtName: \"" + Play.Game.GetText(334) + "\"", screen);
             Play.Do("SubjectItemView[1].OnChangeBlock");
 
             Assert.Equal(3, Set.GetBlockByIndex(3).id);
             Assert.Equal(100 + 50 + 40, Play.Game.currentProfile.numa.health);
-            LeaveAndRestart("3");
+            LeaveAndRestart();
             Assert.Equal(3, Set.GetBlockByIndex(3).id);
 
-            screen = OpenList("OnBlockChange");
+            screen = OpenList(3, "OnBlockChange");
             Play.Do("SubjectItemView[1].OnRemoveBlock");
 
             Assert.Null(Set.GetBlockByIndex(3));
@@ -48,27 +49,27 @@ namespace GameTests
         [Fact]
         public void K1_DriveBlockStaysAndEmptyTypeListTellsSo()
         {
-            Play.Start("set", "WorkPointView.index", "1");
-            OpenList("OnBlockChange");
+            Play.Start();
+            OpenList(1, "OnBlockChange");
             string screen = Play.Do("SubjectItemView.OnRemoveBlock");
             Assert.Contains("txtMessage: \"" + Play.Game.GetText(241) + "\"", screen);
             Assert.Equal(BlockType.DriveBlock, Set.GetBlockByIndex(1).type);
 
-            screen = Play.Do("set", "WorkPointView.index", "6", "WorkPointView.OnBlockChange");
+            screen = Play.Do("WorkPointView[5].OnPointerUp", "WorkPointView[5].OnBlockChange");
             Assert.Contains("txtMessage: \"" + Play.Game.GetText(243) + "\"", screen);
         }
 
         [Fact]
         public void K2_SkinBlockIsSavedAndRemoved()
         {
-            Play.Start("set", "WorkPointView.index", "2");
-            OpenList("OnBlockSkin");
+            Play.Start();
+            OpenList(2, "OnBlockSkin");
             Play.Do("SubjectItemView.OnChangeBlock");
             Assert.Equal(1, Set.GetBlockByIndex(2).skinID);
-            LeaveAndRestart("2");
+            LeaveAndRestart();
             Assert.Equal(1, Set.GetBlockByIndex(2).skinID);
 
-            OpenList("OnBlockSkin");
+            OpenList(2, "OnBlockSkin");
             Play.Do("SubjectItemView.OnRemoveBlock");
             Assert.Equal(-1, Set.GetBlockByIndex(2).skinID);
         }
@@ -95,12 +96,12 @@ namespace GameTests
         [Fact]
         public void K4_NewSetStartsWithOwnCopyOfDriveBlockAndIsSaved()
         {
-            Play.Start("set", "WorkPointView.index", "1", "MenuController.OpenWorkshopView", "WorkshopPanelView.OnChangeSet", "2");
+            Play.Start("MenuController.OpenWorkshopView", "WorkshopPanelView.OnChangeSet", "2");
             Assert.Equal(2, Play.Game.currentProfile.currentSetID);
             Assert.Equal(BlockType.DriveBlock, Assert.Single(Set.BlockList).type);
             Assert.Equal(100, Play.Game.currentProfile.numa.health);
 
-            OpenList("OnBlockSkin");
+            OpenList(1, "OnBlockSkin");
             Play.Do("SubjectItemView.OnChangeBlock");
             Assert.Equal(-1, Play.Game.currentProfile.GetSetByID(1).GetBlockByIndex(1).skinID);
 

@@ -145,6 +145,9 @@ namespace GameTests
             Assert.Equal(new[] { true, false, false, false, false }, levels.Select(v => v.currentFrame.activeSelf));
             Assert.Equal(new[] { false, true, true, true, true }, levels.Select(v => v.cloudPanel.activeSelf));
             Assert.Equal(new[] { 0, 1, 2, 3, 4 }, Host.Program.Active("MapLineView").Cast<MapLineView>().Select(l => l.levelID).Distinct().OrderBy(i => i));
+            Transform map = Play.Find<MapAreaView>().swipeTransform;
+            Play.Do("touch", "began", "540", "960", "touch", "moved", "720", "896");
+            Assert.Equal(new Vector3(5f, 0f, -1f), map.position);
 
             screen = Play.Do("MapPanelView.OnCurrentLevelViewOpen", "frames", "150");
             Assert.Contains("HomePanelView", screen);

@@ -113,10 +113,10 @@ namespace UnityEngine
         public Vector2 deltaPosition { get; set; }
     }
 
-    /// <summary>Reads the mouse and touches that the host sets in StandIn.</summary>
+    /// <summary>Reads the touches that the host sets in StandIn; a phone has no mouse (never pressed, at 0,0).</summary>
     public static class Input
     {
-        public static Vector3 mousePosition { get { return StandIn.mousePosition; } }
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static int touchCount { get { return StandIn.touches.Length; } }
         public static Touch[] touches { get { return (Touch[])StandIn.touches.Clone(); } }
 
@@ -125,9 +125,9 @@ namespace UnityEngine
             return StandIn.touches[index];
         }
 
-        public static bool GetMouseButton(int button) { return button == 0 && StandIn.mouseButton; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && StandIn.s_mouseDownFrame; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && StandIn.s_mouseUpFrame; }
+        public static bool GetMouseButton(int button) { return false; }
+        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButtonUp(int button) { return false; }
 
         public static float GetAxis(string axisName)
         {
@@ -242,7 +242,7 @@ namespace UnityEngine
             foreach (Collider c in ActiveColliders(layerMask))
             {
                 float t;
-                if (RayBox(origin, dir, c.transform.position, c.transform.lossyScale * 0.5f, out t) && t <= best)
+                if (RayBox(origin, dir, c.transform.position, c.transform.lossyScale * 0.5f, out t) && (hit ? t < best : t <= best))
                 {
                     best = t;
                     hit = true;
@@ -502,7 +502,7 @@ namespace UnityEngine
         public bool loop;
         bool m_playing;
 
-        public readonly List<AudioClip> oneShots = new List<AudioClip>();
+        public static readonly List<AudioClip> oneShots = new List<AudioClip>();
         public static readonly List<AudioClip> playedAtPoint = new List<AudioClip>();
 
         public bool isPlaying { get { return m_playing && clip != null; } }
