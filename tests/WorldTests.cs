@@ -109,9 +109,10 @@ namespace GameTests
         public void WithoutTheGoldTheGoHomeButtonIsOff()
         {
             Level(2);
+            Play.Do("ResourcePanelView.OnHomePortalViewOpen", "frames", "30", "HomePortalPanelView.Close", "frames", "30");
             Play.Game.currentProfile.RemoveGold(1);
-            Play.Do("ResourcePanelView.OnHomePortalViewOpen", "frames", "30");
-            Assert.False(Play.Find<HomePortalPanelView>().btn_Ok.interactable);
+            string screen = Play.Do("ResourcePanelView.OnHomePortalViewOpen", "frames", "30");
+            Assert.Contains("btn_Ok: not interactable", screen);
         }
 
         [Fact]

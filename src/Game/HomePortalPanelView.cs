@@ -20,28 +20,16 @@ namespace Game
 
         int goldCount = 100;
 
-        /// <summary>
-        /// The button state is set once in Start; a later change in gold does not update it.
-        /// </summary>
         void Start()
         {
             GameManeger.Instance.SetText(610, this.txt_Header);
             GameManeger.Instance.SetText(611, this.txt_Message);
 
-            if (goldCount > GameManeger.Instance.currentProfile.gold)
-            {
-                this.btn_Ok.interactable = false;
-            }
-            else
-            {
-                this.btn_Ok.interactable = true;
-            }
-
             this.txt_GoldCount.text = goldCount.ToString();
         }
 
         /// <summary>
-        /// Gold is removed without a check here; only the button being disabled in Start keeps a
+        /// Gold is removed without a check here; only the button being disabled in SetInfo keeps a
         /// player who cannot pay from reaching it.
         /// </summary>
         public void GotoHome()
@@ -72,6 +60,15 @@ namespace Game
         public void SetInfo()
         {   
             animator.SetBool("IsOpen", true);
+
+            if (goldCount > GameManeger.Instance.currentProfile.gold)
+            {
+                this.btn_Ok.interactable = false;
+            }
+            else
+            {
+                this.btn_Ok.interactable = true;
+            }
         }
 
         public override void Close()
