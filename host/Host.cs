@@ -324,7 +324,7 @@ namespace Host
             }
             foreach (FPSViewer fps in Active("FPSViewer").ToList())
             {
-                sb.AppendLine("FPSViewer: \"" + ((FPSViewer)fps).txtFPSValue.text + "\"");
+                sb.AppendLine("FPSViewer: \"" + fps.txtFPSValue.text + "\"");
             }
             IEnumerable<string> sounds = AudioSource.oneShots.Skip(s_oneShotsShown).Select(c => c?.name + " (one-shot)")
                 .Concat(AudioSource.playedAtPoint.Skip(s_atPointShown).Select(c => c?.name + " (at a point)"));
