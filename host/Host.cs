@@ -23,7 +23,7 @@ namespace Host
             "  Type.Method [ARG ...]   a click: call the method on the scene's active object of that type (Type[N]: the N-th)\n" +
             "                          (a component argument: a scene object's name, or Type / Type[N] of one of its components)\n" +
             "  frames N                run N frames (30 a second)\n" +
-            "  touch began|moved|ended X Y  one finger at screen point X Y, then a frame (held until ended)\n" +
+            "  touch began|moved|ended X Y [X2 Y2]  one finger (or two) at screen point X Y, then a frame (held until ended)\n" +
             "  quiet                   no game log on stderr";
 
         /// <summary>Frames run after a scene loads, so its opening screen settles.</summary>
@@ -141,12 +141,18 @@ namespace Host
                     StandIn.RunFrames(SettleFrames);
                     return;
                 case "touch":
-                    Vector2 at = new Vector2(float.Parse(c[2], CultureInfo.InvariantCulture), float.Parse(c[3], CultureInfo.InvariantCulture));
                     TouchPhase phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), c[1], true);
-                    Vector2 last = StandIn.touches.Length > 0 ? StandIn.touches[0].position : at;
-                    StandIn.touches = new[] { new Touch { phase = phase, position = at, deltaPosition = at - last } };
+                    Touch[] fingers = new Touch[(c.Length - 2) / 2];
+                    for (int i = 0; i < fingers.Length; i++)
+                    {
+                        Vector2 at = new Vector2(float.Parse(c[2 + 2 * i], CultureInfo.InvariantCulture), float.Parse(c[3 + 2 * i], CultureInfo.InvariantCulture));
+                        Vector2 last = StandIn.touches.Length > i ? StandIn.touches[i].position : at;
+                        fingers[i] = new Touch { phase = phase, position = at, deltaPosition = at - last };
+                    }
+                    StandIn.touches = fingers;
                     StandIn.RunFrame();
-                    StandIn.touches = phase == TouchPhase.Ended ? new Touch[0] : new[] { new Touch { phase = TouchPhase.Stationary, position = at } };
+                    StandIn.touches = phase == TouchPhase.Ended ? new Touch[0]
+                        : fingers.Select(f => new Touch { phase = TouchPhase.Stationary, position = f.position }).ToArray();
                     return;
             }
             Match m = Click.Match(c[0]);

@@ -122,6 +122,13 @@ namespace GameTests
             Assert.Equal(1f, Play.Find<ShapePartView>(2).tirTransform.localScale.x);
 
             Play.Do("ShapeDrawPanelView.OnCraft", "frames", "90");
+            UnityEngine.Camera camera = Play.Game.mainApp.activeCamera;
+            Assert.Equal(88f, camera.fieldOfView);
+            Play.Do("touch", "began", "440", "960", "640", "960", "touch", "moved", "450", "960", "630", "960");
+            Assert.Equal(98f, camera.fieldOfView);
+            Play.Do("touch", "moved", "340", "960", "740", "960", "frames", "5");
+            Assert.Equal(45f, camera.fieldOfView);
+            Play.Do("touch", "ended", "340", "960", "740", "960");
             Play.Do(Taps(0, 10).Concat(Taps(1, 10)).ToArray());
             Assert.Contains(Text(230), Play.Do(Taps(2, 1)));
             Play.Do("frames", "160");
