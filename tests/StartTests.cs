@@ -84,6 +84,15 @@ namespace GameTests
             Assert.NotEmpty(io.LoadGameObject<Shapes>("Shapes").ShapeList);
             Assert.NotEmpty(io.LoadGameObject<Maps>("Maps").MapList);
 
+            // What SaveGameObject writes, LoadGameObject reads; so do the Rijndael pair.
+            Assert.True(io.SaveGameObject(book, "WordBookCopy"));
+            Assert.Equal(book.textList.Count, io.LoadGameObject<Wordbook>("WordBookCopy").textList.Count);
+            io.DeleteFile(io.SetDataFilePath("Game", "WordBookCopy.dat"));
+            string rijPath = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N") + ".dat");
+            Assert.True(Singleton<XMLSerializer>.Instance.SerializeObjectToRijEncryptedFile(book, rijPath));
+            Assert.Equal(book.textList.Count, Singleton<XMLSerializer>.Instance.DeserializeObjectFromRijEncryptedFile<Wordbook>(rijPath).textList.Count);
+            File.Delete(rijPath);
+
             foreach (Lang lang in book.LangList)
             {
                 foreach (int id in CodeTextIds)

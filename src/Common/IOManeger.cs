@@ -48,14 +48,14 @@ namespace Common
         }
 
         /// <summary>
-        /// Writes "&lt;streamingAssets&gt;/Game/&lt;objectName&gt;.dat" through the plain
-        /// serializer.
+        /// Writes "&lt;streamingAssets&gt;/Game/&lt;objectName&gt;.dat" encrypted. This is the
+        /// location LoadGameObject reads from.
         /// </summary>
         public bool SaveGameObject(object obj, string objectName)
         {
             bool result = false;
             string filePath = SetDataFilePath(gamePath, objectName + gameObjDatExtension);
-            result = SaveObject(obj, filePath);
+            result = SaveEncriptedObject(obj, filePath);
             return result;
         }
 

@@ -12,12 +12,12 @@ namespace Common
         public T DeserializeObjectFromEncryptedFile<T>(string filePath)
         {
             T t = default(T);
+            Stream stream = null;
             try
             {
                 System.Xml.Serialization.XmlSerializer xmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
                 MemoryStream memoryStream = new MemoryStream();
                 Encoding encoding = Encoding.GetEncoding("UTF-8");
-                Stream stream = null;
                 if (filePath.Contains("://"))
                 {
                     var www = new WWW(filePath);
@@ -48,6 +48,13 @@ namespace Common
             catch (Exception exception)
             {
                 Common.Singleton<Help>.Instance.AddLogMessage("Deserialize Object:" + typeof(T) + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
+            }
+            finally
+            {
+                if (stream != null)
+                {
+                    stream.Close();
+                }
             }
             return t;
         }
@@ -162,10 +169,10 @@ namespace Common
         public T DeserializeObjectFromFile<T>(string filePath)
         {
             T t = default(T);
+            Stream stream = null;
             try
             {
                 System.Xml.Serialization.XmlSerializer xmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
-                Stream stream = null;
                 if (filePath.Contains("://"))
                 {
                     var www = new WWW(filePath);
@@ -185,6 +192,13 @@ namespace Common
             catch (Exception exception)
             {
                 Common.Singleton<Help>.Instance.AddLogMessage("Deserialize Object:" + typeof(T) + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
+            }
+            finally
+            {
+                if (stream != null)
+                {
+                    stream.Close();
+                }
             }
             return t;
         }
@@ -266,8 +280,9 @@ namespace Common
             RijndaelManaged managed = new RijndaelManaged();
             byte[] bytes = Encoding.UTF8.GetBytes(this.sKey);
             byte[] destinationArray = new byte[16];
-            Array.Copy(bytes, 0, destinationArray, 0, 16);
+            Array.Copy(bytes, 0, destinationArray, 0, Math.Min(bytes.Length, destinationArray.Length));
             managed.Key = destinationArray;
+            managed.IV = destinationArray;
             managed.Mode = CipherMode.CBC;
             managed.Padding = PaddingMode.PKCS7;
             return managed;
