@@ -21,6 +21,7 @@ namespace GameTests
             Assert.Contains("playing: menuClip[0]", screen);
             Assert.DoesNotContain("error:", screen);
             Assert.NotEmpty(Host.Program.Active("MoveEnemyView"));
+            Assert.Contains(Play.Find<MainApp>().menuController, Play.Find<MainApp>().controllers);
         }
 
         [Fact]

@@ -41,6 +41,7 @@ namespace mvc
             SetAppSprites();
             SetAppMaterials();
             SetAppFonts();
+            SetControllerList();
         }
 
         private void SetAppPrefabs()
