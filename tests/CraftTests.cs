@@ -87,21 +87,35 @@ namespace GameTests
             }
             P.RemoveTool(ToolType.Normal, 1, 9);
             string screen = Play.Do("DrawingPanelView.OnResourceTabClick", "ToolItemView[1].OnPointerClick", "frames", "90", "ToolPanelView.OnCraft", "frames", "90");
-            Assert.Contains("txt_MaxCount: \"3\"", screen);
+            Assert.Contains("txt_MaxCount: \"1\"", screen);
             Assert.Contains("txtAllCount: \"30\"", screen);
 
             Assert.Contains(Text(70), Play.Do("CraftButtonView.OnPointerUp", "frames", "40"));
-            screen = Play.Do("set", "countCraftSlider.value", "2", "CraftPanelView.OnChangeCraftCount", "CraftButtonView.OnPointerUp", "frames", "40");
-            Assert.Contains(Text(73), screen);
+            screen = Play.Do("set", "countCraftSlider.value", "2", "CraftPanelView.OnChangeCraftCount", "CraftPanelView.OnUpCount");
+            Assert.Contains(Text(71), screen);
             Assert.Equal(1000, P.gold);
             Assert.Equal(30, P.GetResource(ResourceType.Kib, 2).count);
 
-            Play.Do("CraftPanelView.OnDownCount", "CraftPanelView.OnChangeCraftCount", "CraftButtonView.OnPointerUp", "frames", "300");
+            Play.Do("CraftButtonView.OnPointerUp", "frames", "300");
             Play.Restart();
             Assert.Equal(990, P.gold);
             Assert.Equal(20, P.GetResource(ResourceType.Silenn, 2).count);
             Assert.Equal(0, P.GetTool(ToolType.Normal, 1).count);
             Assert.Equal(1, P.GetTool(ToolType.Normal, 2).count);
+        }
+
+        [Fact]
+        public void ToolPanelWithoutLowerTierToolsShowsOwnedResourcesInTierColour()
+        {
+            Play.Start("MainMenuPanelView.OnGold", Open, "frames", "90");
+            foreach (Resource res in Play.Game.subjects.ResourceList)
+            {
+                P.AddResource(new Resource { type = res.type, tier = 2, count = 15 });
+            }
+            string screen = Play.Do("DrawingPanelView.OnResourceTabClick", "ToolItemView[1].OnPointerClick", "frames", "90");
+            Assert.Contains("btn_Craft: not interactable", screen);
+            UnityEngine.Color tier = Play.Game.mainApp.gameController.GetTierColor(2);
+            Assert.Equal(Play.Game.subjects.ResourceList.Select(res => tier), Host.Program.Active("ResourceItemView").Select(row => ((ResourceItemView)row).imgIcon.color));
         }
 
         static string[] Taps(int part, int count)

@@ -343,14 +343,14 @@ namespace Game {
         bool CheckOneByTool(CraftResSet set) {
             bool flag = false;
 
-            // An empty list counts as having enough tools. That covers both a zero tool cost and a
+            // An empty list counts as having enough tools only for a zero tool cost, not for a
             // player who holds no tool of this tier.
             if (set.craftNormalToolList.Count > 0) {
                 if (set.craftNormalToolList[0].count >= set.itemToolCount) {
                     flag = true;
                 }
             } else {
-                flag = true;
+                flag = set.itemToolCount == 0;
             }
 
             return flag;

@@ -23,7 +23,10 @@ namespace Game
 
         void Awake()
         {
-            
+            // The colours before any SetInfo or SetEnable count as enabled; SetInfo replaces the
+            // image colour with the tier colour.
+            enableImageColor = imgIcon.color;
+            enableTextColor = txtCount.color;
         }
 
         void Start()
@@ -34,10 +37,6 @@ namespace Game
         public void SetInfo(Resource inResource)
         {
             resource = inResource;
-            // The colours seen before any tint count as enabled; this runs each call, so a call
-            // made while dimmed or tinted stores those colours instead.
-            enableImageColor = imgIcon.color;
-            enableTextColor = txtCount.color;
 
             Sprite icon  = GameManeger.Instance.GetAppSprite(resource.icon);
             if (icon != null)
@@ -45,6 +44,7 @@ namespace Game
                 imgIcon.sprite = icon;
                 // The icon and frame take the tier colour only when a sprite was found.
                 imgIcon.color = GameManeger.Instance.mainApp.gameController.GetTierColor(resource.tier);
+                enableImageColor = imgIcon.color;
                 imgFrame.color = imgIcon.color;
             }
             SetCount(resource.count);

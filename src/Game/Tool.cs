@@ -59,8 +59,8 @@ namespace Game
         }
 
         /// <summary>
-        /// Returns null for non-Normal types. Output fields are filled only when at least one craft
-        /// is possible.
+        /// Returns null for non-Normal types. The listed counts are reset to the holdings after the
+        /// count; the output fields are filled only when at least one craft is possible.
         /// </summary>
         public CraftResSet GetCraftSet()
         {
@@ -75,9 +75,12 @@ namespace Game
                     break;
             }
 
-            if (set != null && set.isCraftAvailable)
+            if (set != null)
             {
                 set.FillResources();
+            }
+            if (set != null && set.isCraftAvailable)
+            {
                 set.craftItem = this.GetClone();
                 set.type = CraftType.Tool;
             }
@@ -160,8 +163,8 @@ namespace Game
             bool isAvailable = false;
             if (res.count >= set.itemResCount)
             {
-                // This subtracts from the profile's own Resource objects, so the counts are
-                // reduced by the simulated crafts.
+                // This subtracts from the set's copies of the resources; GetCraftSet resets them
+                // to the holdings afterwards.
                 res.count = res.count - set.itemResCount;
                 isAvailable = true;
             }
@@ -196,18 +199,19 @@ namespace Game
         private bool CheckOneByTool(CraftResSet set)
         {
             bool isAvailable = false;
-            // The tool check never subtracts, so the lower-tier tool count limits only whether the
-            // first craft is possible, not maxCount.
+            // Like the resources, the lower-tier tool copy is reduced per simulated craft, so it
+            // limits maxCount too. With no such tool listed, only a zero tool cost passes.
             if (set.craftNormalToolList.Count > 0)
             {
                 if (set.craftNormalToolList[0].count >= set.itemToolCount)
                 {
+                    set.craftNormalToolList[0].count = set.craftNormalToolList[0].count - set.itemToolCount;
                     isAvailable = true;
                 }
             }
             else
             {
-                isAvailable = true;
+                isAvailable = set.itemToolCount == 0;
             }
             return isAvailable;
         }

@@ -60,7 +60,7 @@ namespace Game
 				// below.
 				btn_Craft.interactable = craftSet.isCraftAvailable;
 
-				if (craftSet.itemToolCount > 0)
+				if (craftSet.itemToolCount > 0 && craftSet.craftNormalToolList.Count > 0)
 				{
 					toolCraftCount.gameObject.SetActive(true);
 					// Only the first tool in the normal tool list is shown as the tool cost.

@@ -67,7 +67,7 @@ namespace Game
                 }
 
                 //Show tool count
-                if (craftSet.itemToolCount > 0)
+                if (craftSet.itemToolCount > 0 && craftSet.craftNormalToolList.Count > 0)
                 {
                     toolCraftCount.gameObject.SetActive(true);
                     toolCraftCount.SetInfo(craftSet.craftNormalToolList[0]);
