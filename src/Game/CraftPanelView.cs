@@ -181,6 +181,7 @@ namespace Game
 		/// </summary>
 		public void StartCountAnimation()
 		{
+			EndCourotine(lastRoutine);
 			txtCraftCountTransform.localPosition = startCountPos;
 			txt_CraftCount.gameObject.SetActive(true);
 			lastRoutine = StartCoroutine(MoveCraftCount());

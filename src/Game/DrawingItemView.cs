@@ -52,14 +52,15 @@ public class DrawingItemView : mvc.View, UnityEngine.EventSystems.IPointerClickH
             imgImage.sprite = icon;
         }
         // With no blueprint the tile is shown as not owned and every progress widget, plus the
-        // info button, is hidden.
+        // info button, is hidden; with one they are shown again.
         if (block.drawing != null)
         {
             imgNotExist.gameObject.SetActive(false);
             imgIsNew.gameObject.SetActive(block.drawing.isNew);
             imgIsRef.gameObject.SetActive(block.drawing.isRef == true);
             countSlider.gameObject.SetActive(true);
-            SetLevelSlider();
+            btnInfo.gameObject.SetActive(true);
+            SetLevelSlider(block.drawing);
             imgLevelCount.gameObject.SetActive(block.drawing.isCraft);
             if (block.drawing.isCraft == true)
             {
@@ -96,7 +97,8 @@ public class DrawingItemView : mvc.View, UnityEngine.EventSystems.IPointerClickH
             imgIsNew.gameObject.SetActive(block.drawing.isNew);
             imgIsRef.gameObject.SetActive(block.drawing.isRef == true);
             countSlider.gameObject.SetActive(true);
-            SetLevelSlider();
+            btnInfo.gameObject.SetActive(true);
+            SetLevelSlider(block.drawing);
             imgLevelCount.gameObject.SetActive(block.drawing.isCraft);
                 // Unlike SetInfo with arguments, this sets the level text even when the blueprint
                 // isn't crafted; the badge stays hidden then.
@@ -145,7 +147,7 @@ public class DrawingItemView : mvc.View, UnityEngine.EventSystems.IPointerClickH
     }
 
     /// <summary>
-    /// The slider below reads the block field, not the shape, so the block must already be set.
+    /// Like SetInfo, for a shape; the slider shows the shape's own blueprint.
     /// </summary>
     public void SetShapeInfo(LiteShape inShape)
     {
@@ -161,7 +163,7 @@ public class DrawingItemView : mvc.View, UnityEngine.EventSystems.IPointerClickH
             imgNotExist.gameObject.SetActive(false);
             imgIsNew.gameObject.SetActive(shape.drawing.isNew);
             imgIsRef.gameObject.SetActive(shape.drawing.isRef == true);
-            SetLevelSlider();
+            SetLevelSlider(shape.drawing);
             imgLevelCount.gameObject.SetActive(shape.drawing.isCraft);
             if (shape.drawing.isCraft == true)
             {
@@ -208,22 +210,22 @@ public class DrawingItemView : mvc.View, UnityEngine.EventSystems.IPointerClickH
     /// Shows progress as count/next-level need, for example 7/10; at or past the need a large value
     /// is set, and at MaxCount the slider shows full.
     /// </summary>
-    private void SetLevelSlider()
+    private void SetLevelSlider(Drawing drawing)
     {
-        int countForLevel = block.drawing.GetNextLevelCount();
+        int countForLevel = drawing.GetNextLevelCount();
         countSlider.SetInfo(countForLevel);
-        if (block.drawing.count < countForLevel)
+        if (drawing.count < countForLevel)
         {
             countSlider.ResetValues();
-            countSlider.SetValue(block.drawing.count);
+            countSlider.SetValue(drawing.count);
         }
         else
         {
             countSlider.ResetValues();
-            countSlider.SetLargeValue(block.drawing.count);
+            countSlider.SetLargeValue(drawing.count);
         }
-        countSlider.SetCustomValue(block.drawing.count + "/" + countForLevel);
-        if (block.drawing.count >= block.drawing.MaxCount)
+        countSlider.SetCustomValue(drawing.count + "/" + countForLevel);
+        if (drawing.count >= drawing.MaxCount)
         {
             countSlider.SetMaxValue();
         }

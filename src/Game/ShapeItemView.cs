@@ -49,9 +49,12 @@ public class ShapeItemView : mvc.View, UnityEngine.EventSystems.IPointerClickHan
             imgNotExist.gameObject.SetActive(false);
             imgIsNew.gameObject.SetActive(shape.drawing.isNew);
             imgIsRef.gameObject.SetActive(shape.drawing.isRef == true);
+            countSlider.gameObject.SetActive(true);
+            btnInfo.gameObject.SetActive(true);
             SetLevelSlider();
-            // The level text is always set here, but the badge is never shown here; it keeps
-            // whatever state it had.
+            // The level text is always set here; as on block tiles, the badge shows only once the
+            // blueprint is crafted.
+            imgLevelCount.gameObject.SetActive(shape.drawing.isCraft);
             txtLevelCount.text = shape.drawing.level.ToString();
             if (shape.drawing.level >= shape.drawing.MaxLevelUp)
             {
@@ -80,7 +83,10 @@ public class ShapeItemView : mvc.View, UnityEngine.EventSystems.IPointerClickHan
             imgNotExist.gameObject.SetActive(false);
             imgIsNew.gameObject.SetActive(shape.drawing.isNew);
             imgIsRef.gameObject.SetActive(shape.drawing.isRef == true);
+            countSlider.gameObject.SetActive(true);
+            btnInfo.gameObject.SetActive(true);
             SetLevelSlider();
+            imgLevelCount.gameObject.SetActive(shape.drawing.isCraft);
             txtLevelCount.text = shape.drawing.level.ToString();
             if (shape.drawing.level >= shape.drawing.MaxLevelUp)
             {

@@ -65,10 +65,9 @@ namespace Game
 
                 // enable every time
                 EndCourotine(lastRoutine);
-                // openSpeed is multiplied, not assigned, so each SetInfo call on the same view
-                // scales it again; with a 1080-pixel screen a second call turns 3 into 3 * 1080 *
-                // 1080.
-                openSpeed = Screen.height * openSpeed;
+                // openSpeed is set from the base speed of 3, so a second SetInfo call on the same
+                // view gives the same speed; with a 1920-pixel screen it is 3 * 1920.
+                openSpeed = Screen.height * 3f;
                 // The panel's local position at setup is the closed position that the close
                 // animation returns to.
                 startPosition = infoPanel.localPosition;
@@ -118,7 +117,7 @@ namespace Game
 
                 // enable every time
                 EndCourotine(lastRoutine);
-                openSpeed = Screen.height * openSpeed;
+                openSpeed = Screen.height * 3f;
                 startPosition = infoPanel.localPosition;
 
                 GameManeger.Instance.SetText(shape.nameID, txtName);
@@ -158,7 +157,7 @@ namespace Game
 
                 // enable every time
                 EndCourotine(lastRoutine);
-                openSpeed = Screen.height * openSpeed;
+                openSpeed = Screen.height * 3f;
                 startPosition = infoPanel.localPosition;
 
                 GameManeger.Instance.SetText(skin.nameID, txtName);

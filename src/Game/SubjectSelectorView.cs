@@ -73,6 +73,8 @@ namespace Game
             CloseCurrentInfoPanel(null);
             if (SetShapeList(shape))
             {
+                // play sound
+                GameManeger.Instance.mainApp.audioManager.PlaySound2D(openShapeClip);
                 if (curentBlockSelected != null)
                 {
                     if (curentItemSelected != null)

@@ -246,14 +246,14 @@ public class WorkshopPanelView : PanelView
             SetProperty(block.fireDamage, string.Empty, "0025", 159);
             SetProperty(block.fireRate, string.Empty, "0069", 160);
             SetProperty(block.radius, string.Empty, "0018", 158);
-            SetProperty(block.repairSpeed, string.Empty, "0066", 164);
+            SetProperty(block.repairSpeed, string.Empty, "0010", 164);
         }
         else
         {
             Help.Instance.ClearChildObjects(propertyPanel);
         }
 
-        propertyPanel.gameObject.SetActive(isVisible);
+        propertyPanel.gameObject.SetActive(isVisible && block != null);
     }
 
     #endregion
