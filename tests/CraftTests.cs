@@ -18,6 +18,15 @@ namespace GameTests
 
         static string Start(params string[] commands) { return Play.Start(GoldAndTools.Concat(commands).ToArray()); }
 
+        /// <summary>A drag across the preview, then a tap on it: how far the tap turns it, in degrees.</summary>
+        static float TapTurn(UnityEngine.Transform preview)
+        {
+            Play.Do("touch", "began", "540", "960", "touch", "moved", "400", "900", "touch", "ended", "400", "900", "frames", "90");
+            UnityEngine.Quaternion turned = preview.rotation;
+            Play.Do("touch", "began", "540", "960", "touch", "ended", "540", "960", "frames", "30");
+            return UnityEngine.Quaternion.Angle(turned, preview.rotation);
+        }
+
         [Fact]
         public void CatalogueListsEverySectionWithNewMarksAndEachItemOpensItsPanel()
         {
@@ -37,6 +46,7 @@ namespace GameTests
             screen = Play.Do("DrawingItemView[8].OnPointerClick", "frames", "90");
             Assert.Contains("txt_Header: \"" + Text(P.BlockList[4].nameID) + "\"", screen);
             Assert.False(P.BlockList[4].drawing.isNew);
+            Assert.InRange(TapTurn(Play.Game.mainApp.gameController.model.blockAreaView.viewFolder), 0f, 1f);
             Play.Do("BlockPanelView.OnCloseView", "frames", "90");
             Assert.False(Play.Find<DrawingItemView>(8).imgIsNew.gameObject.activeSelf);
 
@@ -53,6 +63,15 @@ namespace GameTests
             screen = Play.Do("SkinItemView[1].OnPointerClick", "frames", "90");
             Assert.Contains("SkinPanelView", screen);
             Assert.DoesNotContain("error:", screen);
+        }
+
+        [Fact]
+        public void SwitchingFromTheToolOrResourcePanelClosesIt()
+        {
+            Play.Start(Open, "frames", "90", "DrawingPanelView.OnResourceTabClick", "ToolItemView[1].OnPointerClick", "frames", "90");
+            Assert.DoesNotContain("ToolPanelView", Play.Do("MenuController.OpenWorkshopView", "frames", "60"));
+            Play.Do(Open, "frames", "90", "DrawingPanelView.OnResourceTabClick", "ResItemView[0].OnPointerClick", "frames", "90");
+            Assert.DoesNotContain("ResPanelView", Play.Do("MenuController.OpenWorkshopView", "frames", "60"));
         }
 
         [Fact]
@@ -134,6 +153,7 @@ namespace GameTests
             Assert.Equal(0f, Play.Find<ShapePartView>(2).tirTransform.localScale.x);
             Play.Do("ShapeDrawPanelView.OnViewFullShape");
             Assert.Equal(1f, Play.Find<ShapePartView>(2).tirTransform.localScale.x);
+            Assert.InRange(TapTurn(Play.Game.mainApp.gameController.model.shapeDrawAreaView.viewFolder), 0f, 1f);
 
             Play.Do("ShapeDrawPanelView.OnCraft", "frames", "90");
             UnityEngine.Camera camera = Play.Game.mainApp.activeCamera;

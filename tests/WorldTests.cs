@@ -49,6 +49,10 @@ namespace GameTests
             float turn = numa.localEulerAngles.y;
             Play.Do("frames", "60");
             Assert.NotEqual(turn, numa.localEulerAngles.y);
+            Play.Do("touch", "began", "540", "960", "touch", "moved", "400", "960", "touch", "ended", "400", "960", "frames", "90");
+            Quaternion swiped = home.environmentFolder.rotation;
+            Play.Do("touch", "began", "540", "960", "touch", "ended", "540", "960", "frames", "30");
+            Assert.InRange(Quaternion.Angle(swiped, home.environmentFolder.rotation), 0f, 1f);
 
             Assert.Contains("StorePanelView", Play.Do("HomePanelView.OnGoldClick"));
             Play.Do("StorePanelView.Close");

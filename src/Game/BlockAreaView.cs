@@ -120,6 +120,8 @@ namespace Game
 			switch (Common.Singleton<Common.InputManager>.Instance.touchPhase) {
 			case TouchPhase.Began :
 				startAngelRotation = viewFolder.eulerAngles;
+				lastLerpYOffset = 0f;
+				lastLerpXOffset = 0f;
 				isLerp = false;
 				isStartRotation = true;
 				// restart variables

@@ -52,6 +52,7 @@ namespace Game
                 {
                     case TouchPhase.Began:
                         startRotation = environmentFolder.eulerAngles;
+                        lastLerpOffset = 0;
                         isLerp = false;
                         isStartRotation = true;
                         break;

@@ -268,9 +268,7 @@ namespace Game
             
         }
         public void OpenToolPanelView(Tool inTool){
-            // The current panel is recorded as blockPanelView while toolPanelView is the one
-            // opened, so the next switch closes blockPanelView.
-            StartOpenView(model.blockPanelView);
+            StartOpenView(model.toolPanelView);
             model.toolPanelView.Open();
             model.toolPanelView.SetInfo(inTool);
             GameManeger.Instance.mainApp.gameController.OpenToolAreaView(inTool);
@@ -278,9 +276,7 @@ namespace Game
             
         }
         public void OpenResPanelView(Resource inRes){
-            // The current panel is recorded as blockPanelView while resPanelView is the one
-            // opened, so the next switch closes blockPanelView.
-            StartOpenView(model.blockPanelView);
+            StartOpenView(model.resPanelView);
             model.resPanelView.Open();
             model.resPanelView.SetInfo(inRes);
             GameManeger.Instance.mainApp.gameController.OpenResAreaView(inRes);

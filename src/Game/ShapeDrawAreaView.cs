@@ -57,6 +57,7 @@ namespace Game
                 {
                     case TouchPhase.Began:
                         startAngelRotation = viewFolder.eulerAngles;
+                        lastLerpYOffset = 0f;
                         isLerp = false;
                         isStartRotation = true;
                         break;
