@@ -231,6 +231,8 @@ namespace GameTests
             Assert.DoesNotContain("WaitPanelView", Play.Do("frames", "150"));
 
             Assert.Contains("gold: 200", Play.Restart());
+            Play.Do("MainMenuPanelView.OnOpenHomePoint", "HomePanelView.OnGoldClick", "StorePanelView.OnGetGold", "frames", "10", "StorePanelView.OnGetGold");
+            Assert.Contains("WaitPanelView", Play.Do("frames", "20"));
         }
 
         [Fact]

@@ -20,6 +20,7 @@ namespace Game
 
 		private Coroutine lastRotation;
 		private Coroutine lastCourotine;
+		private Coroutine lastFade;
 
 		private void Start()
 		{
@@ -27,9 +28,11 @@ namespace Game
 
 		public void OpenPanel()
 		{
-			// Both loops are stopped so reopening restarts the 20-second close timer from zero.
+			// Both loops and any fade-out are stopped so reopening restarts the 20-second close timer
+			// from zero.
 			EndCourotine(lastRotation);
 			EndCourotine(lastCourotine);
+			EndCourotine(lastFade);
 			// Alpha is reset to 0 so the fade-in always starts from transparent.
 			bgImage.color = new Color(bgImage.color.r, bgImage.color.g, bgImage.color.b, 0);
 			Open();
@@ -42,10 +45,11 @@ namespace Game
 		public void ClosePanel()
 		{
 			EndCourotine(lastRotation);
+			EndCourotine(lastFade);
 			// Forcing alpha to 1 lets the fade-out start from opaque even if the fade-in was still
 			// running.
 			bgImage.color = new Color(bgImage.color.r, bgImage.color.g, bgImage.color.b, 1);
-			StartCoroutine(FadeDownBG());
+			lastFade = StartCoroutine(FadeDownBG());
 		}
 
 		private IEnumerator FadeUpBG()
