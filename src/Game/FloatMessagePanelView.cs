@@ -55,11 +55,10 @@ namespace Game
             txtMessage.text = message;
             switch (inType)
             {
-                // Alert uses the error sound, not alertAudioClip. Any other type keeps the current
-                // colour and plays no sound.
+                // A type other than these three keeps the current colour and plays no sound.
                 case Common.AlertType.Alert:
                 txtMessage.color = alertColor;
-                GameManeger.Instance.mainApp.audioManager.PlaySound2D(errorAudioClip);
+                GameManeger.Instance.mainApp.audioManager.PlaySound2D(alertAudioClip);
                 break;
                 case Common.AlertType.Error:
                 txtMessage.color = errorColor;

@@ -69,7 +69,7 @@ namespace Game
 
             // Stops any earlier reveal so two coroutines never drive the same transforms.
             EndCourotine(lastRoutine);
-            StartCoroutine(StartLevelUp());
+            lastRoutine = StartCoroutine(StartLevelUp());
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace Game
             }
 
             EndCourotine(lastRoutine);
-            StartCoroutine(StartLevelUp());
+            lastRoutine = StartCoroutine(StartLevelUp());
         }
         public void OnClose()
         {

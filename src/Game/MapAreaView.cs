@@ -90,6 +90,7 @@ namespace Game
 				startMovePosition = Common.Singleton<Common.InputManager>.Instance.touchPosition;
 				startPosition = swipeTransform.position;
 				startTime = Time.time;
+				delta = Vector3.zero;
 				isDrag = true;
 
 				break;

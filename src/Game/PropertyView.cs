@@ -24,6 +24,7 @@ namespace Game
 
         private Coroutine lastRoutine;
         private bool isGlory = false;
+        private bool isStarted = false;
 
         private float actualSpeed;
         private float speed = 4f;
@@ -33,8 +34,9 @@ namespace Game
         // Use this for initialization
         void Start()
         {
-            // Start runs only once, so the shine only runs when SetInfo set isGlory before the
-            // first frame. Later SetInfo calls stop the routine and do not restart it.
+            // Start runs only once and starts the shine that SetInfo set before the first frame;
+            // later SetInfo calls restart it themselves.
+            isStarted = true;
             if (isGlory)
             {
                 lastRoutine = StartCoroutine(MoveGlory());
@@ -64,6 +66,8 @@ namespace Game
                 txt_AddValue.text = pAddValue;
                 gloryTransform.gameObject.SetActive(true);
                 isGlory = true;
+                if (isStarted)
+                    lastRoutine = StartCoroutine(MoveGlory());
             }
             else
             {
