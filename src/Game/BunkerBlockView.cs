@@ -90,7 +90,7 @@ namespace Game {
 			Vector3 relative = _transformGun.forward;
 			relative.y = 0;
 			float step = RotationSpeed * Time.deltaTime;
-			Vector3 newDir = Vector3.RotateTowards(_transformGun.position, relative, step, 0f);
+			Vector3 newDir = Vector3.RotateTowards(_transformGun.forward, relative, step, 0f);
 			_transformGun.rotation = Quaternion.LookRotation(newDir);
 		}
 

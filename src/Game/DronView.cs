@@ -169,6 +169,11 @@ namespace Game
                                 // space.
                                 _Transform.position = Vector3.MoveTowards(_Transform.position, Target.position, Time.deltaTime * block.speed);
                             }
+                            else
+                            {
+                                // The drop was taken before the drone reached it.
+                                SetBlockAction(BlockAction.Search);
+                            }
                         }
                     }
                     break;

@@ -224,8 +224,9 @@ namespace Game
             for(int i = 0; i < blockCount; i++)
             {
               block = set.GetRandomBlockByPoint(blockPoints[i]); 
-              // Assumes GetRandomBlockByPoint returned a block; an empty pool for a point yields
-              // null here.
+              // An empty pool for a point yields null here; that point stays empty.
+              if(block == null)
+                continue;
               block.tier = enemy.tier;
               block.SetEnemyProperties();
               result.BlockList.Add(block);
@@ -290,8 +291,8 @@ namespace Game
     private void SetAllBlockState(BlockState inState)
     {
       // Blocks of an inactive set keep their current state, so a waiting fly enemy does not
-      // animate.
-      if(blockPoints != null && blockPoints.Length > 0 && set.isActive)
+      // animate; an enemy without a set has no blocks.
+      if(blockPoints != null && blockPoints.Length > 0 && set != null && set.isActive)
       {
       	foreach(BlockPointView point in blockPoints)
       	{

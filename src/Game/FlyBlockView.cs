@@ -126,7 +126,7 @@ namespace Game
             Vector3 targetDirection = _transformGun.forward;
             targetDirection.y = 0;
             float maxRadiansDelta = RotationSpeed * Time.deltaTime;
-            Vector3 tmpDirection = Vector3.RotateTowards(_transformGun.position, targetDirection, maxRadiansDelta, 0f);
+            Vector3 tmpDirection = Vector3.RotateTowards(_transformGun.forward, targetDirection, maxRadiansDelta, 0f);
             _transformGun.rotation = Quaternion.LookRotation(tmpDirection);
         }
 
