@@ -133,7 +133,8 @@ namespace GameTests
             Assert.Equal(1, script.enemyView3.enemy.tier);
             Assert.Equal(ActorState.Attack, script.enemyView3.state);
 
-            Play.Do("Test_Script.OnChange");
+            // The second test enemy has block points but no enemy, so no block set.
+            Play.Do("Test_Script.OnChange", "EnemyView[1].SetState", "Stand");
             Assert.Equal(ActorState.None, script.enemyView.state);
             Play.Do("Test_Script.OnSetAttackState", "Test_Script.OnNuma", "Test_Script.OnBlock");
             Assert.Equal(ActorState.Attack, script.enemyView3.state);

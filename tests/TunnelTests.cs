@@ -82,6 +82,15 @@ namespace GameTests
         }
 
         [Fact]
+        public void EnemiesOnPointsWithNoBlockOfTheirTypeAreBuiltBare()
+        {
+            string screen = Play.Start(new[] { "set", "BlockPointView.type", "None" }.Concat(Enter).ToArray());
+
+            Assert.Contains(All<EnemyView>(), e => e.enemy != null && e.Set.BlockList.Count == 0);
+            Assert.DoesNotContain("error:", screen);
+        }
+
+        [Fact]
         public void SteeringAndTheJumpWorkOnlyAfterTheStart()
         {
             Start("TunnelPanelView.OnLeft", "TunnelPanelView.OnUp");
@@ -200,6 +209,15 @@ namespace GameTests
             Assert.Equal(BlockAction.Return, view.blockAction);
             Play.Do("frames", "60");
             Assert.NotEqual(BlockAction.Return, view.blockAction);
+
+            // The vehicle takes the drop the drone flies to: the drone picks another.
+            for (int i = 0; i < 300 && view.Target == null; i++)
+            {
+                Play.Do("frames", "1");
+            }
+            Touch("NumaView", view.Target.GetComponent<DropView>());
+            Play.Do("frames", "10");
+            Assert.True(view.Target != null);
         }
 
         [Fact]
@@ -319,6 +337,9 @@ namespace GameTests
             Assert.Contains("txtHeader: \"" + Play.Game.GetText((int)TextLabel.game_paused) + "\"", screen);
             Assert.Equal(0f, Time.timeScale);
             Assert.Contains("SettingPanelView", Play.Do("frames", "30", "PausePanelView.OnOpenSetting"));
+            // The enemies' guns, still searching, keep facing ahead.
+            Assert.All(All<EnemyView>().Where(e => e.enemy != null), e => Assert.All(e.GetComponentsInChildren<BlockView>(),
+                b => Assert.True(Vector3.Angle(e.transform.forward, b._transformGun.forward) < 1f, b.GetType().Name)));
             Play.Do("SettingPanelView.Close");
             Assert.Equal(z, Numa.transform.position.z);
 

@@ -29,9 +29,8 @@ namespace Game
             enemyLayer = gameObject.layer;
             startLeftRotation = leftLuk.localRotation;
             startRightRotation = rightLuk.localRotation;
-            // Sets the rise target's y to 1, replacing the y chosen in SetTunnelPosition if that
-            // ran before Start.
-            endUpPosition = new Vector3(blockPoint.localPosition.x, 1f, blockPoint.localPosition.z);
+            // Keeps the rise height chosen in SetTunnelPosition if that ran before Start (else 1).
+            endUpPosition = new Vector3(blockPoint.localPosition.x, endUpPosition.y, blockPoint.localPosition.z);
         }
 
         void Update()
@@ -113,7 +112,7 @@ namespace Game
             SetBlockForwardDir();
             // The rise height is random in the set's range, so bunkers come up to different
             // heights.
-            endUpPosition = new Vector3(position.x, position.y + Random.Range(Set.minHeightUp, Set.maxHeightUp), position.z);
+            endUpPosition = new Vector3(blockPoint.localPosition.x, Random.Range(Set.minHeightUp, Set.maxHeightUp), blockPoint.localPosition.z);
         }
 
         IEnumerator WaitNuma()
