@@ -55,9 +55,7 @@ namespace Game
             {
                 // At 300 units per second and 60 frames per second, each frame moves 5 units.
                 _transform.position = Vector3.MoveTowards(_transform.position, targetPosition, speed * Time.deltaTime);
-                // Arrival is checked on x only: at or left of target x + 0.1 counts, so an icon
-                // starting left of the target finishes on its first frame.
-                if (_transform.position.x <= targetPosition.x + 0.1)
+                if (_transform.position == targetPosition)
                 {
                     // The count is added once, then the icon destroys itself.
                     targetCounter.AddCount(drop.count);

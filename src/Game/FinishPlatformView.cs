@@ -78,9 +78,7 @@ namespace Game {
                         }
 
                         if (platform.isTileRotate) {
-                            // Length - 1 as an exclusive bound means only 0, 90 and 180 can be
-                            // picked.
-                            tileObject.transform.localRotation = Quaternion.Euler(new Vector3(0, rotationList[Random.Range(0, rotationList.Length - 1)], 0));
+                            tileObject.transform.localRotation = Quaternion.Euler(new Vector3(0, rotationList[Random.Range(0, rotationList.Length)], 0));
                         }
                         tileObject.transform.SetParent(_transform, false);
 
@@ -88,7 +86,7 @@ namespace Game {
                             // isBordure of -1 puts the edge on the left and +1 on the right; with
                             // width 1.2 and offset 0 it sits 0.6 out, raised 0.3.
                             Vector3 bordurePosition = new Vector3(tilePosition.x + (tileWidth / 2f + platform.bordureOffset) * isBordure, tilePosition.y + 0.3f, tilePosition.z);
-                            Quaternion bordureRotate = Quaternion.Euler(new Vector3(rotationList[Random.Range(0, rotationList.Length - 1)], 0, 90 * isBordure));
+                            Quaternion bordureRotate = Quaternion.Euler(new Vector3(rotationList[Random.Range(0, rotationList.Length)], 0, 90 * isBordure));
                             GameObject bordureObject = Instantiate(bordure, bordurePosition, bordureRotate);
                             bordureObject.transform.SetParent(_transform, false);
                         }

@@ -81,7 +81,7 @@ namespace Game {
                     GameObject tileObject = Instantiate(childObject, tilePosition, Quaternion.identity);
                     tilePlatformView = tileObject.GetComponent<TilePlatformView>();
                     if (platform.isTileRotate) {
-                        tileObject.transform.localRotation = Quaternion.Euler(new Vector3(0, rotationList[Random.Range(0, rotationList.Length - 1)], 0));
+                        tileObject.transform.localRotation = Quaternion.Euler(new Vector3(0, rotationList[Random.Range(0, rotationList.Length)], 0));
                     }
                     tileObject.transform.SetParent(_transform, false);
                     // World position of the last tile, also used after the loop to place the
@@ -149,7 +149,7 @@ namespace Game {
                     if (nextView != null) {
                         nextPosition = new Vector3(childPosition.x, childPosition.y, childPosition.z + tileHeight);
                         nextRotation = Quaternion.Euler(new Vector3(0, -180, 0));
-                        nextView.SetTunnelPosition(nextPosition, Quaternion.identity, tunnelView);
+                        nextView.SetTunnelPosition(nextPosition, nextRotation, tunnelView);
                     }
                 }
             }
