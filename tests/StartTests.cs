@@ -25,6 +25,17 @@ namespace GameTests
         }
 
         [Fact]
+        public void ASecondCameraShakeStillEndsWhereTheCameraStood()
+        {
+            Play.Start();
+            Vector3 before = Play.Find<MainCameraView>().transform.localPosition;
+
+            Play.Do("MainCameraView.StartShake", "1", "0.5", "MainCameraView.StartShake", "1", "0.5", "frames", "60");
+
+            Assert.Equal(before, Play.Find<MainCameraView>().transform.localPosition);
+        }
+
+        [Fact]
         public void LogoSceneLoadsMainAfterTheTap()
         {
             string screen = Play.Start("scene", "Logo", "frames", "200");

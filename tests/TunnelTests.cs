@@ -91,6 +91,17 @@ namespace GameTests
         }
 
         [Fact]
+        public void TheFirstTunnelsDropBonusHoldsTheShapesLuck()
+        {
+            Play.Start("MenuController.OpenWorkshopView");
+            Play.Game.currentProfile.SetCraftShapeDrawing(Play.Game.currentProfile.AddShapeDrawing(new Drawing { id = 2 }));
+            Play.Do(new[] { "WorkshopPanelView.OnShapeClick", "WorkshopPanelView.OnShapeClick", "SubjectItemView.OnChangeBlock", "WorkshopPanelView.OnCurrentLevelViewOpen", "frames", "150" }.Concat(Enter.Skip(1)).ToArray());
+
+            float bonus = (float)typeof(TunnelView).GetField("increaseDropPercent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Play.Find<TunnelView>());
+            Assert.Equal(10 + Play.Game.currentProfile.currentMap.GetLevel(1).GetDropIncreasePercent(), bonus);
+        }
+
+        [Fact]
         public void SteeringAndTheJumpWorkOnlyAfterTheStart()
         {
             Start("TunnelPanelView.OnLeft", "TunnelPanelView.OnUp");
@@ -251,6 +262,19 @@ namespace GameTests
         }
 
         [Fact]
+        public void ATapDuringTheDrawingsFlightOpensTheSummaryWithoutItsPlusText()
+        {
+            Start("TunnelPanelView.OnPointerClick");
+            Touch("NumaView", FirstDrop(DropType.BlockDriwing));
+            Play.Do(ToFinish);
+
+            string screen = Play.Do("FinishTunnelPanelView.OnPointerUp", "FinishTunnelPanelView.OnPointerUp", "frames", "30");
+
+            Assert.Contains("txtPlusCount: \"+ 1\"", screen);
+            Assert.DoesNotContain("txtDrawing", screen);
+        }
+
+        [Fact]
         public void AFinishAtTheCampBanksTheCargo()
         {
             Start(new[] { "TunnelPanelView.OnPointerClick" }.Concat(ToFinish).ToArray());
@@ -309,6 +333,9 @@ namespace GameTests
             Assert.Contains("txtGold: \"+ 1\"", screen);
             screen = Play.Do("GameOverPanelView.OnClose");
             Assert.Contains("MainMenuPanelView", screen);
+            // The next sprint starts from the data's percents again.
+            Play.Do("MainMenuPanelView.OnOpenSprint", "frames", "150");
+            Assert.Equal(percent, Play.Find<TunnelView>().GetCurrentTunnelSet().EnemyList[0].percent);
 
             Play.Restart();
             Assert.Equal(101, Play.Game.currentProfile.gold);

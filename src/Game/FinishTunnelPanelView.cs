@@ -231,6 +231,8 @@ namespace Game
                 {
                     isFinish = true;
                     bool isExistDrop = false;
+                    // Ends a drawing flight still running, so its "+N" cannot show over the summary.
+                    EndCourotine(lastRoutine);
 
                     GameManeger.Instance.mainApp.audioManager.PlaySound2D(finishClip);
 
@@ -364,10 +366,8 @@ namespace Game
                 switch (drop.type)
                 {
                     case DropType.Gold:
-                        // Assigned, not added: with several gold drops the label shows only the
-                        // last count, though each one is credited.
-                        this.goldCount = drop.count;
-                        GameManeger.Instance.currentProfile.AddGold(goldCount);
+                        this.goldCount += drop.count;
+                        GameManeger.Instance.currentProfile.AddGold(drop.count);
                         break;
                     case DropType.BlockDriwing:
                         AddRandomBlockDrawing(drop.count, tier);

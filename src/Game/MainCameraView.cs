@@ -21,6 +21,8 @@ namespace Game
 		private Vector3 followDistance = Vector3.zero;
 
 		private Coroutine lastRoutine = null;
+		private Vector3 originalPos = Vector3.zero;
+		private bool isShake = false;
 
 		void Awake()
 		{
@@ -79,6 +81,9 @@ namespace Game
 		public void StartShake(float duration, float magnitude)
 		{
 			EndCourotine(lastRoutine);
+			// A shake cut off here first puts the camera back where it started.
+			if (isShake)
+				_transform.localPosition = originalPos;
 			lastRoutine = StartCoroutine(Shake(duration, magnitude));			
 		}
 
@@ -108,7 +113,8 @@ namespace Game
 
 		private IEnumerator Shake(float duration, float magnitude)
 		{
-			Vector3 originalPos = _transform.localPosition;
+			originalPos = _transform.localPosition;
+			isShake = true;
 
 			float elapsed = 0.0f;
 
@@ -127,6 +133,7 @@ namespace Game
 
 			// Puts the camera back after the shake; a duration of zero or less only does this.
 			_transform.localPosition = originalPos;
+			isShake = false;
 		}
 		#endregion
 	}

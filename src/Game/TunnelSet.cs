@@ -84,7 +84,8 @@ namespace Game
 
         #region METHODS
         /// <summary>
-        /// Shallow copy: the lists are shared with the source, and the runtime counters start at 0.
+        /// The platform and drop lists are shared with the source, the enemy lists hold copies (so
+        /// the sprint's percent changes leave the source alone), and the runtime counters start at 0.
         /// </summary>
         public TunnelSet GetClone()
         {
@@ -94,13 +95,20 @@ namespace Game
                 minPlCount = this.minPlCount,
                 maxPlCount = this.maxPlCount,
                 PlatformList = this.PlatformList,
-                EnemyList = this.EnemyList,
-                SideEnemyList = this.SideEnemyList,
-                FlyEnemyList = this.FlyEnemyList,
+                EnemyList = this.EnemyList.ConvertAll(GetCloneEnemy),
+                SideEnemyList = this.SideEnemyList.ConvertAll(GetCloneEnemy),
+                FlyEnemyList = this.FlyEnemyList.ConvertAll(GetCloneEnemy),
                 DropList = this.DropList,
             };
 
             return tunnelSet;
+        }
+
+        private static Enemy GetCloneEnemy(Enemy enemy)
+        {
+            Enemy clone = enemy.GetClone();
+            clone.percent = enemy.percent;
+            return clone;
         }
 
         /// <summary>
@@ -204,8 +212,8 @@ namespace Game
                     level.tier = 4;
                     break;
             }
-            // Every enemy and drop becomes 1 more percent likely each level; these are the shared
-            // list objects, so the change carries over to anything else holding them.
+            // Every enemy and drop becomes 1 more percent likely each level; the lists are this
+            // clone's own copies, so the change lasts only for this run.
             foreach (Enemy enemy in EnemyList)
             {
                 enemy.percent++;

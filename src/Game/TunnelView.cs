@@ -113,6 +113,7 @@ namespace Game
             isFinish            = false;
             Common.Help.Instance.ClearChildObjects(platformArea);
             Common.Help.Instance.ClearChildObjects(enemyFolder);
+            numaView            = Common.Singleton<GameManeger>.Instance.mainApp.gameController.numaView;
             increaseDropPercent = GetDropPercentByLevel();
             // Works on a clone so that SetActualData and the advancing indexes don't change the
             // shared tunnel set.
@@ -146,7 +147,6 @@ namespace Game
                 OnSpawnPlatform();
             }
             currentNumaColIndex = 2;
-            numaView            = Common.Singleton<GameManeger>.Instance.mainApp.gameController.numaView;
             // The lane x equals lane index times tile width; for example, a width of 2 puts lane 2
             // at x = 4.
             numaView.SetNumaToStart(new Vector3(platformWidth * currentNumaColIndex, numaPosition.y, numaPosition.z), tunnelFolder);
@@ -408,7 +408,7 @@ namespace Game
         float GetDropPercentByLevel()
         {
             float allPercent        = 0f;
-            if (numaView != null)
+            if (numaView != null && numaView.numa != null)
             {
                 allPercent          += numaView.numa.luck;
             }
@@ -482,9 +482,12 @@ namespace Game
                         }
                         numaView.ClearDropList();
                         // A non-empty drop list with no gold entry leaves tmpFinishDrop null here.
-                        Common.Singleton<GameManeger>.Instance.currentProfile.AddGold(tmpFinishDrop.count);
-                        Common.Singleton<GameManeger>.Instance.SaveProfile();
-                        sprintAllGold += tmpFinishDrop.count;
+                        if (tmpFinishDrop != null)
+                        {
+                            Common.Singleton<GameManeger>.Instance.currentProfile.AddGold(tmpFinishDrop.count);
+                            Common.Singleton<GameManeger>.Instance.SaveProfile();
+                            sprintAllGold += tmpFinishDrop.count;
+                        }
                     }
                 }
             }
