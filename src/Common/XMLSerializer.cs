@@ -6,16 +6,16 @@ namespace Common
     using System.Text;
     using System.Xml.Serialization;
     using UnityEngine;
-    public class XMLSerializer : Common.Singleton<Common.XMLSerializer>
+    public class XMLSerializer : Singleton<XMLSerializer>
     {
         // Methods
         public T DeserializeObjectFromEncryptedFile<T>(string filePath)
         {
-            T t = default(T);
+            T result = default(T);
             Stream stream = null;
             try
             {
-                System.Xml.Serialization.XmlSerializer xmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
+                XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
                 MemoryStream memoryStream = new MemoryStream();
                 Encoding encoding = Encoding.GetEncoding("UTF-8");
                 if (filePath.Contains("://"))
@@ -34,20 +34,20 @@ namespace Common
                 provider.Key = Encoding.UTF8.GetBytes(sKey);
                 provider.IV = Encoding.UTF8.GetBytes(sKey);
                 ICryptoTransform transform = provider.CreateDecryptor();
-                CryptoStream stream3 = new CryptoStream(stream, transform, CryptoStreamMode.Read);
+                CryptoStream cryptoStream = new CryptoStream(stream, transform, CryptoStreamMode.Read);
                 StreamWriter writer = new StreamWriter(memoryStream, encoding);
-                writer.Write(new StreamReader(stream3, encoding).ReadToEnd());
+                writer.Write(new StreamReader(cryptoStream, encoding).ReadToEnd());
                 writer.Flush();
                 memoryStream.Seek(0L, SeekOrigin.Begin);
-                t = (T)xmlSerializer.Deserialize(memoryStream);
+                result = (T)xmlSerializer.Deserialize(memoryStream);
                 memoryStream.Close();
                 writer.Close();
                 stream.Close();
-                Common.Singleton<Help>.Instance.AddLogMessage("Deserialize Object:" + typeof(T), this.GetType().Name, TraceLevel.All);
+                Singleton<Help>.Instance.AddLogMessage("Deserialize Object:" + typeof(T), this.GetType().Name, TraceLevel.All);
             }
             catch (Exception exception)
             {
-                Common.Singleton<Help>.Instance.AddLogMessage("Deserialize Object:" + typeof(T) + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
+                Singleton<Help>.Instance.AddLogMessage("Deserialize Object:" + typeof(T) + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
             }
             finally
             {
@@ -56,18 +56,17 @@ namespace Common
                     stream.Close();
                 }
             }
-            return t;
+            return result;
         }
 
         public bool SerializeObjectToEncryptedFile_old(object obj, string filePath)
         {
-            bool flag = false;
+            bool result = false;
             if ((obj != null) && !string.IsNullOrEmpty(filePath))
             {
                 try
                 {
-                    System.Xml.Serialization.XmlSerializer xmlSerializer = new System.Xml.Serialization.XmlSerializer(obj.GetType());
-                    Encoding encoding = Encoding.GetEncoding("UTF-8");
+                    XmlSerializer xmlSerializer = new XmlSerializer(obj.GetType());
                     MemoryStream memoryStream = new MemoryStream();
                     xmlSerializer.Serialize(memoryStream, obj);
                     DESCryptoServiceProvider provider = new DESCryptoServiceProvider();
@@ -75,37 +74,37 @@ namespace Common
                     provider.IV = Encoding.UTF8.GetBytes(sKey);
                     ICryptoTransform transform = provider.CreateEncryptor();
                     FileStream stream = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite);
-                    CryptoStream stream3 = new CryptoStream(stream, transform, CryptoStreamMode.Write);
+                    CryptoStream cryptoStream = new CryptoStream(stream, transform, CryptoStreamMode.Write);
                     memoryStream.Seek(0L, SeekOrigin.Begin);
                     byte[] buffer = new byte[(int)memoryStream.Length];
                     memoryStream.Read(buffer, 0, buffer.Length);
-                    stream3.Write(buffer, 0, buffer.Length);
-                    stream3.Close();
+                    cryptoStream.Write(buffer, 0, buffer.Length);
+                    cryptoStream.Close();
                     stream.Close();
                     memoryStream.Close();
-                    flag = true;
-                    Common.Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + obj.GetType(), this.GetType().Name, TraceLevel.All);
+                    result = true;
+                    Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + obj.GetType(), this.GetType().Name, TraceLevel.All);
                 }
                 catch (Exception exception)
                 {
-                    Common.Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + obj.GetType() + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
+                    Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + obj.GetType() + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
                 }
             }
             else
             {
-                Common.Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + (obj != null ? obj.GetType().ToString() : "null") + " Not valid parameters.", this.GetType().Name, TraceLevel.Messages);
+                Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + (obj != null ? obj.GetType().ToString() : "null") + " Not valid parameters.", this.GetType().Name, TraceLevel.Messages);
             }
-            return flag;
+            return result;
         }
 
         public bool SerializeObjectToEncryptedFile(object obj, string filePath)
         {
-            bool flag = false;
+            bool result = false;
             if ((obj != null) && !string.IsNullOrEmpty(filePath))
             {
                 try
                 {
-                    System.Xml.Serialization.XmlSerializer xmlSerializer = new System.Xml.Serialization.XmlSerializer(obj.GetType());
+                    XmlSerializer xmlSerializer = new XmlSerializer(obj.GetType());
                     Encoding encoding = Encoding.GetEncoding("UTF-8");
                     MemoryStream memoryStream = new MemoryStream();
                     StreamWriter streamWriter = new StreamWriter(memoryStream, encoding);
@@ -115,64 +114,64 @@ namespace Common
                     provider.IV = Encoding.UTF8.GetBytes(sKey);
                     ICryptoTransform transform = provider.CreateEncryptor();
                     FileStream stream = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite);
-                    CryptoStream stream3 = new CryptoStream(stream, transform, CryptoStreamMode.Write);
+                    CryptoStream cryptoStream = new CryptoStream(stream, transform, CryptoStreamMode.Write);
                     memoryStream.Seek(0L, SeekOrigin.Begin);
                     byte[] buffer = new byte[(int)memoryStream.Length];
                     memoryStream.Read(buffer, 0, buffer.Length);
-                    stream3.Write(buffer, 0, buffer.Length);
-                    stream3.Close();
+                    cryptoStream.Write(buffer, 0, buffer.Length);
+                    cryptoStream.Close();
                     stream.Close();
                     memoryStream.Close();
                     streamWriter.Close();
-                    flag = true;
-                    Common.Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + obj.GetType(), this.GetType().Name, TraceLevel.All);
+                    result = true;
+                    Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + obj.GetType(), this.GetType().Name, TraceLevel.All);
                 }
                 catch (Exception exception)
                 {
-                    Common.Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + obj.GetType() + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
+                    Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + obj.GetType() + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
                 }
             }
             else
             {
-                Common.Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + (obj != null ? obj.GetType().ToString() : "null") + " Not valid parameters.", this.GetType().Name, TraceLevel.Messages);
+                Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + (obj != null ? obj.GetType().ToString() : "null") + " Not valid parameters.", this.GetType().Name, TraceLevel.Messages);
             }
-            return flag;
+            return result;
         }
 
         public bool SerializeObjectToFile(object obj, string filePath)
         {
-            bool flag = false;
+            bool result = false;
             if ((obj != null) && !string.IsNullOrEmpty(filePath))
             {
                 try
                 {
-                    System.Xml.Serialization.XmlSerializer xmlSerializer = new System.Xml.Serialization.XmlSerializer(obj.GetType());
+                    XmlSerializer xmlSerializer = new XmlSerializer(obj.GetType());
                     Encoding encoding = Encoding.GetEncoding("UTF-8");
                     StreamWriter streamWriter = new StreamWriter(filePath, false, encoding);
                     xmlSerializer.Serialize(streamWriter, obj);
                     streamWriter.Close();
-                    flag = true;
-                    Common.Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + obj.GetType(), this.GetType().Name, TraceLevel.All);
+                    result = true;
+                    Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + obj.GetType(), this.GetType().Name, TraceLevel.All);
                 }
                 catch (Exception exception)
                 {
-                    Common.Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + obj.GetType() + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
+                    Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + obj.GetType() + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
                 }
             }
             else
             {
-                Common.Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + (obj != null ? obj.GetType().ToString() : "null") + " Not valid parameters.", this.GetType().Name, TraceLevel.Messages);
+                Singleton<Help>.Instance.AddLogMessage("Serialize Object:" + (obj != null ? obj.GetType().ToString() : "null") + " Not valid parameters.", this.GetType().Name, TraceLevel.Messages);
             }
-            return flag;
+            return result;
         }
 
         public T DeserializeObjectFromFile<T>(string filePath)
         {
-            T t = default(T);
+            T result = default(T);
             Stream stream = null;
             try
             {
-                System.Xml.Serialization.XmlSerializer xmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
+                XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
                 if (filePath.Contains("://"))
                 {
                     var www = new WWW(filePath);
@@ -185,13 +184,13 @@ namespace Common
                 {
                     stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
                 }
-                t = (T)xmlSerializer.Deserialize(stream);
+                result = (T)xmlSerializer.Deserialize(stream);
                 stream.Close();
-                Common.Singleton<Help>.Instance.AddLogMessage("Deserialize Object:" + typeof(T), this.GetType().Name, TraceLevel.All);
+                Singleton<Help>.Instance.AddLogMessage("Deserialize Object:" + typeof(T), this.GetType().Name, TraceLevel.All);
             }
             catch (Exception exception)
             {
-                Common.Singleton<Help>.Instance.AddLogMessage("Deserialize Object:" + typeof(T) + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
+                Singleton<Help>.Instance.AddLogMessage("Deserialize Object:" + typeof(T) + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
             }
             finally
             {
@@ -200,54 +199,53 @@ namespace Common
                     stream.Close();
                 }
             }
-            return t;
+            return result;
         }
 
         public T DeserializeObjectFromRijEncryptedFile<T>(string filePath)
         {
-            T t = default(T);
+            T result = default(T);
             if (!string.IsNullOrEmpty(filePath) && File.Exists(filePath))
             {
                 try
                 {
-                    System.Xml.Serialization.XmlSerializer xmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
+                    XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
                     byte[] inputBuffer = File.ReadAllBytes(filePath);
-                    RijndaelManaged managed = CreateRijndaelManaged();
+                    RijndaelManaged rijndael = CreateRijndaelManaged();
                    
-                    ICryptoTransform transform = managed.CreateDecryptor();
-                    byte[] buffer2 = transform.TransformFinalBlock(inputBuffer, 0, inputBuffer.Length);
+                    ICryptoTransform transform = rijndael.CreateDecryptor();
+                    byte[] decryptedBuffer = transform.TransformFinalBlock(inputBuffer, 0, inputBuffer.Length);
                     MemoryStream memoryStream = new MemoryStream();
                     StreamWriter writer = new StreamWriter(memoryStream);
-                    writer.Write(Encoding.UTF8.GetString(buffer2));
+                    writer.Write(Encoding.UTF8.GetString(decryptedBuffer));
                     writer.Flush();
                     memoryStream.Seek(0L, SeekOrigin.Begin);
-                    t = (T)xmlSerializer.Deserialize(memoryStream);
+                    result = (T)xmlSerializer.Deserialize(memoryStream);
                     memoryStream.Close();
                     writer.Close();
                    
-                    Common.Singleton<Help>.Instance.AddLogMessage("Rijndael Deserialize Object:" + typeof(T), this.GetType().Name, TraceLevel.All);
+                    Singleton<Help>.Instance.AddLogMessage("Rijndael Deserialize Object:" + typeof(T), this.GetType().Name, TraceLevel.All);
                 }
                 catch (Exception exception)
                 {
-                    Common.Singleton<Help>.Instance.AddLogMessage("Rijndael Deserialize Object:" + typeof(T) + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
+                    Singleton<Help>.Instance.AddLogMessage("Rijndael Deserialize Object:" + typeof(T) + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
                 }
             }
             else
             {
-                Common.Singleton<Help>.Instance.AddLogMessage("Rijndael Deserialize Object:" + typeof(T) + " Error: file not exist or empty file path.", this.GetType().Name, TraceLevel.Error);
+                Singleton<Help>.Instance.AddLogMessage("Rijndael Deserialize Object:" + typeof(T) + " Error: file not exist or empty file path.", this.GetType().Name, TraceLevel.Error);
             }
-            return t;
+            return result;
         }
 
         public bool SerializeObjectToRijEncryptedFile(object obj, string filePath)
         {
-            bool flag = false;
+            bool result = false;
             if ((obj != null) && !string.IsNullOrEmpty(filePath))
             {
                 try
                 {
-                    System.Xml.Serialization.XmlSerializer xmlSerializer = new System.Xml.Serialization.XmlSerializer(obj.GetType());
-                    Encoding encoding = Encoding.GetEncoding("UTF-8");
+                    XmlSerializer xmlSerializer = new XmlSerializer(obj.GetType());
                     MemoryStream memoryStream = new MemoryStream();
                     xmlSerializer.Serialize(memoryStream, obj);
                     memoryStream.Seek(0L, SeekOrigin.Begin);
@@ -255,37 +253,37 @@ namespace Common
                     memoryStream.Read(inputBuffer, 0, inputBuffer.Length);
                     memoryStream.Close();
 
-                    RijndaelManaged managed = CreateRijndaelManaged();
-                    ICryptoTransform transform = managed.CreateEncryptor();
-                    byte[] buffer2 = transform.TransformFinalBlock(inputBuffer, 0, inputBuffer.Length);
-                    File.WriteAllBytes(filePath, buffer2);
+                    RijndaelManaged rijndael = CreateRijndaelManaged();
+                    ICryptoTransform transform = rijndael.CreateEncryptor();
+                    byte[] encryptedBuffer = transform.TransformFinalBlock(inputBuffer, 0, inputBuffer.Length);
+                    File.WriteAllBytes(filePath, encryptedBuffer);
                   
-                    flag = true;
-                    Common.Singleton<Help>.Instance.AddLogMessage("Serialize Object to Rijndael encripted file:" + obj.GetType(), this.GetType().Name, TraceLevel.All);
+                    result = true;
+                    Singleton<Help>.Instance.AddLogMessage("Serialize Object to Rijndael encripted file:" + obj.GetType(), this.GetType().Name, TraceLevel.All);
                 }
                 catch (Exception exception)
                 {
-                    Common.Singleton<Help>.Instance.AddLogMessage("Serialize Object to Rijndael encripted file:" + obj.GetType() + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
+                    Singleton<Help>.Instance.AddLogMessage("Serialize Object to Rijndael encripted file:" + obj.GetType() + " Error:" + exception.Message, this.GetType().Name, TraceLevel.Error);
                 }
             }
             else
             {
-                Common.Singleton<Help>.Instance.AddLogMessage("Serialize Object to Rijndael encripted file:" + (obj != null ? obj.GetType().ToString() : "null") + " Not valid parameters.", this.GetType().Name, TraceLevel.Messages);
+                Singleton<Help>.Instance.AddLogMessage("Serialize Object to Rijndael encripted file:" + (obj != null ? obj.GetType().ToString() : "null") + " Not valid parameters.", this.GetType().Name, TraceLevel.Messages);
             }
-            return flag;
+            return result;
         }
 
         private RijndaelManaged CreateRijndaelManaged()
         {
-            RijndaelManaged managed = new RijndaelManaged();
-            byte[] bytes = Encoding.UTF8.GetBytes(this.sKey);
-            byte[] destinationArray = new byte[16];
-            Array.Copy(bytes, 0, destinationArray, 0, Math.Min(bytes.Length, destinationArray.Length));
-            managed.Key = destinationArray;
-            managed.IV = destinationArray;
-            managed.Mode = CipherMode.CBC;
-            managed.Padding = PaddingMode.PKCS7;
-            return managed;
+            RijndaelManaged rijndael = new RijndaelManaged();
+            byte[] keyBytes = Encoding.UTF8.GetBytes(this.sKey);
+            byte[] key = new byte[16];
+            Array.Copy(keyBytes, 0, key, 0, Math.Min(keyBytes.Length, key.Length));
+            rijndael.Key = key;
+            rijndael.IV = key;
+            rijndael.Mode = CipherMode.CBC;
+            rijndael.Padding = PaddingMode.PKCS7;
+            return rijndael;
         }
 
         private string GenerateKey()
@@ -299,11 +297,11 @@ namespace Common
             DESCryptoServiceProvider provider = new DESCryptoServiceProvider();
             provider.Key = Encoding.ASCII.GetBytes(sKey);
             provider.IV = Encoding.ASCII.GetBytes(sKey);
-            FileStream stream2 = new FileStream(filePath, FileMode.Open, FileAccess.Read);
+            FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
             ICryptoTransform transform = provider.CreateDecryptor();
-            CryptoStream stream3 = new CryptoStream(stream2, transform, CryptoStreamMode.Read);
+            CryptoStream cryptoStream = new CryptoStream(fileStream, transform, CryptoStreamMode.Read);
             StreamWriter writer = new StreamWriter(stream);
-            writer.Write(new StreamReader(stream3).ReadToEnd());
+            writer.Write(new StreamReader(cryptoStream).ReadToEnd());
             writer.Flush();
         }
 
@@ -314,12 +312,12 @@ namespace Common
             provider.IV = Encoding.ASCII.GetBytes(sKey);
             ICryptoTransform transform = provider.CreateEncryptor();
             FileStream output = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite);
-            CryptoStream stream3 = new CryptoStream(output, transform, CryptoStreamMode.Write);
+            CryptoStream cryptoStream = new CryptoStream(output, transform, CryptoStreamMode.Write);
             inpStream.Position = 0L;
             byte[] buffer = new byte[inpStream.Length];
             inpStream.Read(buffer, 0, buffer.Length);
-            stream3.Write(buffer, 0, buffer.Length);
-            stream3.Close();
+            cryptoStream.Write(buffer, 0, buffer.Length);
+            cryptoStream.Close();
             output.Close();
         }
 
