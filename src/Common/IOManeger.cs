@@ -33,18 +33,18 @@ namespace Common
         /// </summary>
         public T LoadGameObject<T>(string objectName)
         {
-            T gameObject = default(T);
+            T result = default(T);
             string filePath = SetDataFilePath(gamePath, objectName + gameObjDatExtension);
-            gameObject = (T)LoadEncriptedObject<T>(filePath);
-            return gameObject;
+            result = LoadEncriptedObject<T>(filePath);
+            return result;
         }
 
         public T LoadProfileObject<T>(string objectName)
         {
-            T gameObject = default(T);
+            T result = default(T);
             string filePath = SetProfileFilePath(profilesPath, objectName + gameObjDatExtension);
-            gameObject = (T)LoadEncriptedObject<T>(filePath);
-            return gameObject;
+            result = LoadEncriptedObject<T>(filePath);
+            return result;
         }
 
         /// <summary>
@@ -85,15 +85,15 @@ namespace Common
         #region Save & Load Help Funcation
         public T LoadObject<T>(string filePath)
         {
-            T gameObject = default(T);
-            gameObject = (T)Singleton<XMLSerializer>.Instance.DeserializeObjectFromFile<T>(filePath);
-            return gameObject;
+            T result = default(T);
+            result = Singleton<XMLSerializer>.Instance.DeserializeObjectFromFile<T>(filePath);
+            return result;
         }
         public T LoadEncriptedObject<T>(string filePath)
         {
-            T gameObject = default(T);
-            gameObject = (T)Singleton<XMLSerializer>.Instance.DeserializeObjectFromEncryptedFile<T>(filePath);
-            return gameObject;
+            T result = default(T);
+            result = Singleton<XMLSerializer>.Instance.DeserializeObjectFromEncryptedFile<T>(filePath);
+            return result;
         }
         public bool SaveObject(object obj, string filePath)
         {

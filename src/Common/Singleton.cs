@@ -15,7 +15,7 @@ namespace Common
             {
                 if (Singleton<T>.instance == null)
                 {
-                    Singleton<T>.instance = (T)Activator.CreateInstance<T>();
+                    Singleton<T>.instance = Activator.CreateInstance<T>();
                     if (Singleton<T>.instance == null)
                     {
                         Debug.LogError("An instance of " + typeof(T) + " is needed in the scene, but there is none.");
