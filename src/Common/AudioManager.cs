@@ -24,7 +24,7 @@ namespace Common
         {
             // Sources are children of this object, so they are destroyed along with it.
             musicSources = new AudioSource[2];
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < musicSources.Length; i++)
             {
                 GameObject newMusicSource = new GameObject("Music source " + (i + 1));
                 musicSources[i] = newMusicSource.AddComponent<AudioSource>();
