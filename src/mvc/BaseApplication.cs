@@ -14,7 +14,7 @@ namespace mvc
 
         #region Components
 
-        Controller[] m_controllers = new List<Controller>().ToArray();
+        Controller[] m_controllers = new Controller[0];
         public Controller[] controllers
         {
             get { return m_controllers; }
@@ -100,7 +100,7 @@ namespace mvc
         private void SetControllerList()
         {
             m_controllers = GetComponentsInChildren<Controller>();
-            Log(string.Format("Reset Controllers list in Awake Scene.Find " + m_controllers.Length + " controllers."), TraceLevel.All);
+            Log("Reset Controllers list in Awake Scene.Find " + m_controllers.Length + " controllers.", TraceLevel.All);
         }
 
     }
