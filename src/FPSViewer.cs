@@ -10,11 +10,8 @@ public class FPSViewer : MonoBehaviour
 
 	public void Update()
 	{
-		float timeDelta = 0.0f;
-
 		// Average since startup rather than current rate, e.g. 3000 frames over 60 s shows 50.
-		timeDelta = Time.frameCount / Time.time;
-		avgFrameRate = (int)timeDelta;
+		avgFrameRate = (int)(Time.frameCount / Time.time);
 		
 		txtFPSValue.text = avgFrameRate.ToString () + " FPS";
 	}

@@ -66,9 +66,9 @@ public class ShapePanelView : MonoBehaviour
     {
         Debug.Log("===============In:" + value);
         float newVal = value;
-        int newVal2 = (int)(value * 100);
-        newVal = newVal2 / 100f;
+        int hundredths = (int)(value * 100);
+        newVal = hundredths / 100f;
         Debug.Log("===============Out:" + newVal);
-        return newVal2;
+        return hundredths;
     }
 }
