@@ -23,44 +23,44 @@ public class Utility : MonoBehaviour
 
     public void OnSetEnvironments()
     {
-        string wbPath = Application.dataPath + "/Data/Environments.xml";
+        string fromPath = Application.dataPath + "/Data/Environments.xml";
         string toPath = Application.dataPath + "/StreamingAssets/Game/Environments.dat";
-        Environments wb = Singleton<IOManeger>.Instance.LoadObject<Environments>(wbPath);
-        if (wb != null)
+        Environments environments = Singleton<IOManeger>.Instance.LoadObject<Environments>(fromPath);
+        if (environments != null)
         {
-            Singleton<IOManeger>.Instance.SaveEncriptedObject(wb, toPath);
+            Singleton<IOManeger>.Instance.SaveEncriptedObject(environments, toPath);
         }
     }
 
     public void OnSetShapes()
     {
-        string wbPath = Application.dataPath + "/Data/Shapes.xml";
+        string fromPath = Application.dataPath + "/Data/Shapes.xml";
         string toPath = Application.dataPath + "/StreamingAssets/Game/Shapes.dat";
-        Shapes wb = Singleton<IOManeger>.Instance.LoadObject<Shapes>(wbPath);
-        if (wb != null)
+        Shapes shapes = Singleton<IOManeger>.Instance.LoadObject<Shapes>(fromPath);
+        if (shapes != null)
         {
-            Singleton<IOManeger>.Instance.SaveEncriptedObject(wb, toPath);
+            Singleton<IOManeger>.Instance.SaveEncriptedObject(shapes, toPath);
         }
     }
     public void OnSetMaps()
     {
-        string wbPath = Application.dataPath + "/Data/Maps.xml";
+        string fromPath = Application.dataPath + "/Data/Maps.xml";
         string toPath = Application.dataPath + "/StreamingAssets/Game/Maps.dat";
-        Maps wb = Singleton<IOManeger>.Instance.LoadObject<Maps>(wbPath);
-        if (wb != null)
+        Maps maps = Singleton<IOManeger>.Instance.LoadObject<Maps>(fromPath);
+        if (maps != null)
         {
-            Singleton<IOManeger>.Instance.SaveEncriptedObject(wb, toPath);
+            Singleton<IOManeger>.Instance.SaveEncriptedObject(maps, toPath);
         }
     }
 
     public void OnSetSubjects()
     {
-        string wbPath = Application.dataPath + "/Data/Subjects.xml";
+        string fromPath = Application.dataPath + "/Data/Subjects.xml";
         string toPath = Application.dataPath + "/StreamingAssets/Game/Subjects.dat";
-        Subjects wb = Singleton<IOManeger>.Instance.LoadObject<Subjects>(wbPath);
-        if (wb != null)
+        Subjects subjects = Singleton<IOManeger>.Instance.LoadObject<Subjects>(fromPath);
+        if (subjects != null)
         {
-            Singleton<IOManeger>.Instance.SaveEncriptedObject(wb, toPath);
+            Singleton<IOManeger>.Instance.SaveEncriptedObject(subjects, toPath);
         }
     }
 
@@ -79,7 +79,7 @@ public class Utility : MonoBehaviour
     public void Try()
     {
         // Logs the list returned for these arguments so it can be checked by eye.
-        List<int> ranArray = Common.Singleton<Common.Help>.Instance.GetRandomArray(0, 4, 2, 4);
+        List<int> ranArray = Singleton<Help>.Instance.GetRandomArray(0, 4, 2, 4);
         foreach (int item in ranArray)
         {
             Debug.Log("Position" + item);
