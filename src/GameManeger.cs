@@ -352,9 +352,9 @@ public class GameManeger : Singleton<GameManeger>
     /// Stores the argument as given: passing true sets isObjectsNotClick, i.e. objects become not
     /// clickable.
     /// </summary>
-    public void SetNoObjectClickable(bool isClickable)
+    public void SetNoObjectClickable(bool isNotClickable)
     {
-        isObjectsNotClick = isClickable;
+        isObjectsNotClick = isNotClickable;
     }
 
     public void SaveProfile()
@@ -978,10 +978,10 @@ public class GameManeger : Singleton<GameManeger>
 
         if (wordBook != null)
         {
-            int currentLand = 0;
+            int currentLangID = 0;
             if (currentProfile.currentLang != null)
             {
-                currentLand = currentProfile.currentLang.id;
+                currentLangID = currentProfile.currentLang.id;
             }
 
             currentProfile.LangList.Clear();
@@ -989,7 +989,7 @@ public class GameManeger : Singleton<GameManeger>
 
             currentProfile.LangList = wordBook.LangList;
 
-            currentProfile.currentLang = currentProfile.GetLang(currentLand);
+            currentProfile.currentLang = currentProfile.GetLang(currentLangID);
 
             m_wordbook.Clear();
 
