@@ -300,9 +300,9 @@ namespace Game {
             // none, the list stays empty.
             if (newSet.itemToolCount > 0) {
                 //normal
-                Tool tmpNorm = GameManeger.Instance.currentProfile.GetTool(ToolType.Normal, this.tier);
-                if (tmpNorm != null) {
-                    newSet.craftNormalToolList.Add(tmpNorm);
+                Tool normalTool = GameManeger.Instance.currentProfile.GetTool(ToolType.Normal, this.tier);
+                if (normalTool != null) {
+                    newSet.craftNormalToolList.Add(normalTool);
                 }
             }
 
@@ -330,30 +330,30 @@ namespace Game {
         }
 
         bool CheckOneByGold(CraftResSet set) {
-            bool flag = false;
+            bool isEnough = false;
             if (set.craftGoldCount >= set.itemGoldCount) {
                 set.craftGoldCount -= set.itemGoldCount;
-                flag = true;
+                isEnough = true;
             } else {
-                flag = false;
+                isEnough = false;
             }
-            return flag;
+            return isEnough;
         }
 
         bool CheckOneByTool(CraftResSet set) {
-            bool flag = false;
+            bool isEnough = false;
 
             // An empty list counts as having enough tools only for a zero tool cost, not for a
             // player who holds no tool of this tier.
             if (set.craftNormalToolList.Count > 0) {
                 if (set.craftNormalToolList[0].count >= set.itemToolCount) {
-                    flag = true;
+                    isEnough = true;
                 }
             } else {
-                flag = set.itemToolCount == 0;
+                isEnough = set.itemToolCount == 0;
             }
 
-            return flag;
+            return isEnough;
         }
 
         #endregion
