@@ -261,9 +261,9 @@ namespace Game
             string addedValue = string.Empty;
             if (isUplevel && inBlock != null && inBlock.drawing != null)
             {
-                int currentValue = Help.Instance.GetIntValueWithPercent(originValue, (inBlock.GetUpPercent() + inBlock.drawing.GetUpLevelPercent()));
-                int _value = currentValue - value;
-                addedValue = "+" + _value.ToString();
+                int upLevelValue = Help.Instance.GetIntValueWithPercent(originValue, (inBlock.GetUpPercent() + inBlock.drawing.GetUpLevelPercent()));
+                int gain = upLevelValue - value;
+                addedValue = "+" + gain.ToString();
             }
             return addedValue;
         }
