@@ -20,16 +20,16 @@ namespace Game
         /// </summary>
         public Block GetBlockByIndex(int index)
         {
-            Block b = null;
+            Block block = null;
             foreach (Block item in BlockList)
             {
                 if(item.index == index)
                 {
-                    b = item;
+                    block = item;
                     break;
                 }
             }
-            return b;
+            return block;
         }
     }
 }
