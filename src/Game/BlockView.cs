@@ -281,7 +281,7 @@ namespace Game {
 		}
 
 		public bool CheckTarget(Transform trsTarget) {
-			bool flag = false;
+			bool isInView = false;
 			if (trsTarget != null) {
 				Vector3 dir = (trsTarget.position - _transformGun.position).normalized;
 				// viewAngle is the full cone, so the limit on each side is half of it. A 360 view
@@ -293,16 +293,16 @@ namespace Game {
 					// so targets near the sphere edge can still fail this check.
 					bool distanceFlag = (sqrLenght < sqrDist_max) && (sqrLenght > sqrDist_min);
 					if (distanceFlag) {
-						flag = true;
+						isInView = true;
 					}
 				}
 			}
 
-			return flag;
+			return isInView;
 		}
 
 		public bool CheckShhotAngle(Transform trsTarget) {
-			bool flag = false;
+			bool isInShootAngle = false;
 
 			if (trsTarget != null) {
 				Vector3 dir = (trsTarget.position - _transformGun.position).normalized;
@@ -310,11 +310,11 @@ namespace Game {
 				// target in view may still be out of firing arc until the gun turns.
 				bool dirFlag = (Vector3.Angle(_transformGun.forward, dir) < block.shootAngle / 2);
 				if (dirFlag) {
-					flag = true;
+					isInShootAngle = true;
 				}
 			}
 
-			return flag;
+			return isInShootAngle;
 		}
 
 		/// <summary> Вращение дула орудия в сторону цели 
