@@ -125,7 +125,7 @@ namespace Game
             // Five markers around the midpoint in steps of a fifth; inMax 25 gives 12 and 5, so 2,
             // 7, 12, 17, 22. Integer casts truncate.
             int fiftyValue = (int)(inMax / 2);
-            int tenValue = (int)(inMax / 5);
+            int twentyValue = (int)(inMax / 5);
             int markerValue = 0;
 
             for (int i = 0; i < markers.Length; i++)
@@ -133,19 +133,19 @@ namespace Game
                 switch (i)
                 {
                     case 0:
-                        markerValue = fiftyValue - tenValue * 2;
+                        markerValue = fiftyValue - twentyValue * 2;
                         break;
                     case 1:
-                        markerValue = fiftyValue - tenValue;
+                        markerValue = fiftyValue - twentyValue;
                         break;
                     case 2:
                         markerValue = fiftyValue;
                         break;
                     case 3:
-                        markerValue = fiftyValue + tenValue;
+                        markerValue = fiftyValue + twentyValue;
                         break;
                     case 4:
-                        markerValue = fiftyValue + tenValue * 2;
+                        markerValue = fiftyValue + twentyValue * 2;
                         break;
                 }
 
