@@ -126,15 +126,15 @@ namespace Game {
 		}
 
 		IEnumerator StartViewMode() {
-			float tmpDelay = 0f;
+			float playTime = 0f;
 			while (true) {
-				tmpDelay = UnityEngine.Random.Range(minViewPlayTime, maxViewPlayTime);
+				playTime = UnityEngine.Random.Range(minViewPlayTime, maxViewPlayTime);
 				if (block != null) {
 					// Each cycle starts a new burst coroutine, and StopShotEffect ends it before
 					// the next cycle starts another.
 					shotRoutine = StartCoroutine(ShootEffect(block.fireRate));
 				}
-				yield return new WaitForSeconds(tmpDelay);
+				yield return new WaitForSeconds(playTime);
 				StopShotEffect();
 				yield return new WaitForSeconds(delayViewPlay);
 			}

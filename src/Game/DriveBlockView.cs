@@ -73,11 +73,11 @@ namespace Game {
 		}
 
 		IEnumerator StartViewMode() {
-			float tmpDelay = 0f;
+			float playTime = 0f;
 			while (true) {
-				tmpDelay = UnityEngine.Random.Range(minViewPlayTime, maxViewPlayTime);
+				playTime = UnityEngine.Random.Range(minViewPlayTime, maxViewPlayTime);
 				PlayDrivingEffect();
-				yield return new WaitForSeconds(tmpDelay);
+				yield return new WaitForSeconds(playTime);
 				StopDrivingEffect();
 				yield return new WaitForSeconds(delayViewPlay);
 			}

@@ -360,15 +360,15 @@ namespace Game
             // Only attack drones have a preview loop. A collector's view routine ends at once.
             if (block != null && block.droneType == DronType.Attack)
             {
-                float tmpDelay = 0f;
+                float playTime = 0f;
                 while (true)
                 {
-                    tmpDelay = UnityEngine.Random.Range(minViewPlayTime, maxViewPlayTime);
+                    playTime = UnityEngine.Random.Range(minViewPlayTime, maxViewPlayTime);
                     if (block != null)
                     {
                         shotRoutine = StartCoroutine(ShootEffect(block.fireRate));
                     }
-                    yield return new WaitForSeconds(tmpDelay);
+                    yield return new WaitForSeconds(playTime);
 
                     StopShotEffect();
                     yield return new WaitForSeconds(delayViewPlay);
