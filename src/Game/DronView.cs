@@ -399,8 +399,8 @@ namespace Game
             // The death effect is destroyed after 3 seconds. It is parented to the shared temp
             // folder, so it outlives the drone.
             float timeDestoy = 3f;
-            GameObject tmpGo = Instantiate(deathEffects, _Transform.position + Vector3.up, Quaternion.Euler(-90, 0, 0), GameManeger.Instance.mainApp.tempFolder);
-            Destroy(tmpGo, timeDestoy);
+            GameObject effect = Instantiate(deathEffects, _Transform.position + Vector3.up, Quaternion.Euler(-90, 0, 0), GameManeger.Instance.mainApp.tempFolder);
+            Destroy(effect, timeDestoy);
             Destroy(gameObject);
         }
         //---------------------------------------------------------
@@ -438,8 +438,8 @@ namespace Game
                 // Picks at random among the nearest MaxRangeCount hits, so several collectors are
                 // less likely to chase the same drop. With 7 hits and MaxRangeCount 3, the index
                 // is 0 to 2.
-                int tmpCount = listTarget.Count < MaxRangeCount ? listTarget.Count : MaxRangeCount;
-                Target = listTarget[UnityEngine.Random.Range(0, tmpCount)];
+                int countDeviation = listTarget.Count < MaxRangeCount ? listTarget.Count : MaxRangeCount;
+                Target = listTarget[UnityEngine.Random.Range(0, countDeviation)];
                 SetBlockAction(BlockAction.Active);
             }
             else
