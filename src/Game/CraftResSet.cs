@@ -38,12 +38,12 @@ namespace Game
 
             if (itemToolCount > 0 && craftNormalToolList.Count > 0)
             {
-                foreach (Tool t in craftNormalToolList)
+                foreach (Tool tool in craftNormalToolList)
                 {
-                    Tool tmp = GameManeger.Instance.currentProfile.GetTool(t.type, t.tier);
+                    Tool profileTool = GameManeger.Instance.currentProfile.GetTool(tool.type, tool.tier);
                     // Each listed tool or resource takes the count the profile holds, replacing
                     // the required amount stored in it.
-                    t.count = tmp.count;
+                    tool.count = profileTool.count;
                 }
             }
             else
@@ -54,10 +54,10 @@ namespace Game
 
             if(itemResCount > 0 && craftResList.Count > 0)
             {
-                foreach (Resource r in craftResList)
+                foreach (Resource res in craftResList)
                 {
-                    Resource tmp = GameManeger.Instance.currentProfile.GetResource(r.type, r.tier);
-                    r.count = tmp.count;
+                    Resource profileRes = GameManeger.Instance.currentProfile.GetResource(res.type, res.tier);
+                    res.count = profileRes.count;
                 }
             }
             else
