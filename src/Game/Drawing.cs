@@ -123,10 +123,10 @@ namespace Game
         {
             int value = 0;
             // Tier 0 and tier 1 both add nothing. Each tier above 1 shifts the table by one level.
-            int tmpTier = tier == 0 ? 0 : tier - 1;
+            int tierShift = tier == 0 ? 0 : tier - 1;
             // Level 2 at tier 3 looks up index 4 and costs 400 gold. A Shape block costs double,
             // 800.
-            value = GetNextGoldCount(inLevel + tmpTier);
+            value = GetNextGoldCount(inLevel + tierShift);
 
             if (blockType == BlockType.Shape)
             {
@@ -139,9 +139,9 @@ namespace Game
         {
             Tool tool = GameManeger.Instance.currentProfile.GetTool(ToolType.Normal, tier);
 
-            int tmpTier = tier == 0 ? 0 : tier - 1;
+            int tierShift = tier == 0 ? 0 : tier - 1;
             // Level 2 at tier 3 needs (2 + 2) * 2 = 8 normal tools.
-            tool.count = (inLevel + tmpTier) * 2;
+            tool.count = (inLevel + tierShift) * 2;
             return tool;
         }
 
