@@ -147,7 +147,7 @@ namespace Game
 
         public int GetUpLevelPercent()
         {
-            return 10;
+            return upPercent;
         }
 
         private int GetNextGoldCount(int inLevel)
