@@ -50,8 +50,8 @@ namespace Game
           
             // The popup is spawned at the loot's world position and sent to the menu counter for
             // its type.
-            ICounter dropView = GameManeger.Instance.mainApp.menuController.GetDropItemCountView(drop.type);
-            Instantiate(dropCountPrefab, GameManeger.Instance.mainApp.menuController.dropCountFolder).GetComponent<DropCountView>().SetInfo(drop, _transform.position, dropView);
+            ICounter dropCounter = GameManeger.Instance.mainApp.menuController.GetDropItemCountView(drop.type);
+            Instantiate(dropCountPrefab, GameManeger.Instance.mainApp.menuController.dropCountFolder).GetComponent<DropCountView>().SetInfo(drop, _transform.position, dropCounter);
             GameManeger.Instance.mainApp.audioManager.PlaySound2D(putAudioClip);
             // The object is destroyed last, after its position and drop have been read.
             Destroy(gameObject);
