@@ -46,9 +46,9 @@ namespace Game
         public void SetInfo(Drop inDrop)
         {
             drop = inDrop;
-            Sprite _sprite = GameManeger.Instance.GetAppSprite(drop.icon);
-            if (_sprite != null)
-                img_Icon.sprite = _sprite;
+            Sprite icon = GameManeger.Instance.GetAppSprite(drop.icon);
+            if (icon != null)
+                img_Icon.sprite = icon;
             count = 0;
             txtCount.text = count.ToString();
             isActive = false;

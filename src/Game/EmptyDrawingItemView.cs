@@ -34,13 +34,13 @@ namespace Game
                 {
                     case BlockType.Shape:
                         // Shapes are looked up by id alone, while blocks also need type and tier.
-                        Shape _shape = GameManeger.Instance.currentProfile.GetLiteShape(drawing.id);
-                        if (_shape != null)
+                        Shape shape = GameManeger.Instance.currentProfile.GetLiteShape(drawing.id);
+                        if (shape != null)
                         {
-                            Sprite _sprite = GameManeger.Instance.GetAppSprite(_shape.icon);
-                            if (_sprite != null)
+                            Sprite icon = GameManeger.Instance.GetAppSprite(shape.icon);
+                            if (icon != null)
                             {
-                                imgImage.sprite = _sprite;
+                                imgImage.sprite = icon;
                                 imgImage.gameObject.SetActive(true);
                             }
                             imgFrame.color = GameManeger.Instance.mainApp.gameController.GetTierColor(drawing.tier);
@@ -51,13 +51,13 @@ namespace Game
                     case BlockType.SideBlockLeft:
                     case BlockType.SideBlockRight:
                     case BlockType.Dron:
-                        Block _block = GameManeger.Instance.currentProfile.GetBlock(drawing.blockType, drawing.tier, drawing.id);
-                        if (_block != null)
+                        Block block = GameManeger.Instance.currentProfile.GetBlock(drawing.blockType, drawing.tier, drawing.id);
+                        if (block != null)
                         {
-                            Sprite _sprite = GameManeger.Instance.GetAppSprite(_block.icon);
-                            if (_sprite != null)
+                            Sprite icon = GameManeger.Instance.GetAppSprite(block.icon);
+                            if (icon != null)
                             {
-                                imgImage.sprite = _sprite;
+                                imgImage.sprite = icon;
                                 imgImage.gameObject.SetActive(true);
                             }
                             imgFrame.color = GameManeger.Instance.mainApp.gameController.GetTierColor(drawing.tier);
