@@ -142,7 +142,7 @@ namespace Game
         {
           // Effects are parented to the shared temp folder so they survive this object being
           // destroyed.
-          GameObject delInstance = Instantiate(obj, _transform.position + Vector3.up, Quaternion.Euler(-90, 0, 0), Singleton<GameManeger>.Instance.mainApp.tempFolder) as GameObject;
+          GameObject delInstance = Instantiate(obj, _transform.position + Vector3.up, Quaternion.Euler(-90, 0, 0), Singleton<GameManeger>.Instance.mainApp.tempFolder);
           Destroy(delInstance, destroyDelay);
         }
       }
@@ -258,7 +258,7 @@ namespace Game
       if(Singleton<GameManeger>.Instance.currentProfile.viewEnemyDamage)
       {
         damage.type = DamageType.Enemy;
-        GameObject obj = Instantiate(damagePanel, Singleton<GameManeger>.Instance.mainApp.gameController.damageFolder) as GameObject;
+        GameObject obj = Instantiate(damagePanel, Singleton<GameManeger>.Instance.mainApp.gameController.damageFolder);
         obj.GetComponent<DamagePanelView>().SetDamage(damage, transform.position);
       }
     }
