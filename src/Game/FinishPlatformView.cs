@@ -60,11 +60,11 @@ namespace Game {
                 GameObject bordure = GameManeger.Instance.GetAppPrefab(platform.bordure);
 
                 for (int c = 0; c < columnCount; c++) {
-                    int isBordure = 0;
+                    int bordureSide = 0;
                     if (c == 0) {
-                        isBordure = -1;
+                        bordureSide = -1;
                     } else if (c == columnCount - 1) {
-                        isBordure = 1;
+                        bordureSide = 1;
                     }
 
                     for (int i = 0; i < tileCount; i++) {
@@ -82,11 +82,11 @@ namespace Game {
                         }
                         tileObject.transform.SetParent(_transform, false);
 
-                        if (bordure != null && isBordure != 0)  {
-                            // isBordure of -1 puts the edge on the left and +1 on the right; with
+                        if (bordure != null && bordureSide != 0)  {
+                            // bordureSide of -1 puts the edge on the left and +1 on the right; with
                             // width 1.2 and offset 0 it sits 0.6 out, raised 0.3.
-                            Vector3 bordurePosition = new Vector3(tilePosition.x + (tileWidth / 2f + platform.bordureOffset) * isBordure, tilePosition.y + 0.3f, tilePosition.z);
-                            Quaternion bordureRotate = Quaternion.Euler(new Vector3(rotationList[Random.Range(0, rotationList.Length)], 0, 90 * isBordure));
+                            Vector3 bordurePosition = new Vector3(tilePosition.x + (tileWidth / 2f + platform.bordureOffset) * bordureSide, tilePosition.y + 0.3f, tilePosition.z);
+                            Quaternion bordureRotate = Quaternion.Euler(new Vector3(rotationList[Random.Range(0, rotationList.Length)], 0, 90 * bordureSide));
                             GameObject bordureObject = Instantiate(bordure, bordurePosition, bordureRotate);
                             bordureObject.transform.SetParent(_transform, false);
                         }
