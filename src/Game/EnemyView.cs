@@ -138,12 +138,12 @@ namespace Game
          float destroyDelay = 3f;
       if(deathEffects != null && deathEffects.Length > 0)
       {
-      	foreach(GameObject obj in deathEffects)
+      	foreach(GameObject effectPrefab in deathEffects)
         {
           // Effects are parented to the shared temp folder so they survive this object being
           // destroyed.
-          GameObject delInstance = Instantiate(obj, _transform.position + Vector3.up, Quaternion.Euler(-90, 0, 0), Singleton<GameManeger>.Instance.mainApp.tempFolder);
-          Destroy(delInstance, destroyDelay);
+          GameObject effect = Instantiate(effectPrefab, _transform.position + Vector3.up, Quaternion.Euler(-90, 0, 0), Singleton<GameManeger>.Instance.mainApp.tempFolder);
+          Destroy(effect, destroyDelay);
         }
       }
       DestroyEnemy();
