@@ -446,7 +446,7 @@ namespace Game
       {
       	foreach(GameObject obj in deathEffects)
         {
-      	  GameObject delInstance = Instantiate(obj , _transform.position + Vector3.up, Quaternion.Euler(-90, 0, 0), Singleton<GameManeger>.Instance.mainApp.tempFolder) as GameObject;
+      	  GameObject delInstance = Instantiate(obj , _transform.position + Vector3.up, Quaternion.Euler(-90, 0, 0), Singleton<GameManeger>.Instance.mainApp.tempFolder);
       	  Destroy(delInstance, destroyDelay);
         }
       }
@@ -525,7 +525,7 @@ namespace Game
     {
       if(Singleton<GameManeger>.Instance.currentProfile.viewNumaDamage)
       {
-        GameObject obj = Instantiate(damagePanel, Singleton<GameManeger>.Instance.mainApp.gameController.damageFolder) as GameObject;
+        GameObject obj = Instantiate(damagePanel, Singleton<GameManeger>.Instance.mainApp.gameController.damageFolder);
         obj.GetComponent<DamagePanelView>().SetDamage(damage, _transform.position);
       }
     }

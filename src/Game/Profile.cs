@@ -805,7 +805,7 @@ namespace Game
                     }
                 }
             }
-            return block as Block;
+            return block;
         }
     }
 }

@@ -247,7 +247,7 @@ namespace Game
             {
                 GameObject go = Instantiate(propertyPrefab, propertyPanel);
                 PropertyView item = go.GetComponent<PropertyView>();
-                item.SetInfo(pValue.ToString(), pAddValue, icon, (int)labelID);
+                item.SetInfo(pValue.ToString(), pAddValue, icon, labelID);
             }
         }
     }
