@@ -174,19 +174,19 @@ namespace Game
             if (shape.parts != null)
             {
                 Vector3 pos = Vector3.zero;
-                ShapePartView tmp;
-                foreach (Part p in shape.parts.PartList)
+                ShapePartView partView;
+                foreach (Part part in shape.parts.PartList)
                 {
                     // Part coordinates are stored at 100 times scene units; for example, x = 250
                     // places the part at 2.5. If the fields are integers, this division truncates.
-                    pos = new Vector3(p.x / 100, p.y / 100, p.z / 100);
+                    pos = new Vector3(part.x / 100, part.y / 100, part.z / 100);
                     // The parent is set with world position kept, but local position and rotation
                     // are overwritten right after, so the folder's current pose carries over into
                     // the parts.
-                    tmp = GameObject.Instantiate(Common.Singleton<GameManeger>.Instance.mainApp.gameController.GetPartPrefabByType(p.type), shapeFolder, true).GetComponent<ShapePartView>();
-                    tmp.transform.localPosition = pos;
-                    tmp.transform.localRotation = Quaternion.identity;
-                    tmp.SetInfo(p);
+                    partView = GameObject.Instantiate(Common.Singleton<GameManeger>.Instance.mainApp.gameController.GetPartPrefabByType(part.type), shapeFolder, true).GetComponent<ShapePartView>();
+                    partView.transform.localPosition = pos;
+                    partView.transform.localRotation = Quaternion.identity;
+                    partView.SetInfo(part);
                 }
             }
             }

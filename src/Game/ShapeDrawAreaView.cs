@@ -116,15 +116,15 @@ namespace Game
             if (parts != null)
             {
                 Vector3 pos = Vector3.zero;
-                ShapePartView tmp;
-                foreach (Part p in parts.PartList)
+                ShapePartView partView;
+                foreach (Part part in parts.PartList)
                 {
                     // Stored coordinates are 100 times scene units, as in ShapeAreaView.
-                    pos = new Vector3(p.x / 100, p.y / 100, p.z / 100);
-                    tmp = GameObject.Instantiate(Common.Singleton<GameManeger>.Instance.mainApp.gameController.GetPartPrefabByType(p.type), viewFolder, true).GetComponent<ShapePartView>();
-                    tmp.transform.localPosition = pos;
-                    tmp.SetInfo(p);
-                    tmp.SetClickable(false);
+                    pos = new Vector3(part.x / 100, part.y / 100, part.z / 100);
+                    partView = GameObject.Instantiate(Common.Singleton<GameManeger>.Instance.mainApp.gameController.GetPartPrefabByType(part.type), viewFolder, true).GetComponent<ShapePartView>();
+                    partView.transform.localPosition = pos;
+                    partView.SetInfo(part);
+                    partView.SetClickable(false);
                 }
             }
         }
