@@ -209,31 +209,31 @@ namespace Game
         /// </summary>
         public void AddNeedTool(int partTier, ToolType toolType, int toolCount)
         {
-            Tool tmpPart = GetToolByTier(partTier, toolType);
-            if (tmpPart != null)
+            Tool tmpTool = GetToolByTier(partTier, toolType);
+            if (tmpTool != null)
             {
-                tmpPart.count += toolCount;
+                tmpTool.count += toolCount;
             }
             else
             {
-                tmpPart = GameManeger.Instance.currentProfile.GetTool(toolType, partTier);
-                tmpPart.count = toolCount;
-                toolList.Add(tmpPart);
+                tmpTool = GameManeger.Instance.currentProfile.GetTool(toolType, partTier);
+                tmpTool.count = toolCount;
+                toolList.Add(tmpTool);
             }
         }
 
         public Tool GetToolByTier(int partTier, ToolType toolType)
         {
-            Tool tmpPart = null;
-            foreach (Tool part in toolList)
+            Tool tmpTool = null;
+            foreach (Tool tool in toolList)
             {
-                if(part.type == toolType && part.tier == partTier)
+                if(tool.type == toolType && tool.tier == partTier)
                 {
-                    tmpPart = part;
+                    tmpTool = tool;
                     break;
                 }
             }
-            return tmpPart;
+            return tmpTool;
         }
 
         public void SetProperties()
@@ -243,14 +243,14 @@ namespace Game
 
         public int GetUpPercent()
         {
-            int upTier = 0;
+            int upPercent = 0;
             if (drawing != null)
             {
                 // The bonus percent grows linearly with the drawing level, e.g. UpPercent 5 at
                 // level 3 gives 15.
-                upTier = drawing.UpPercent * drawing.level;
+                upPercent = drawing.UpPercent * drawing.level;
             }
-            return upTier;
+            return upPercent;
         }
 
         public int GetMaxTier()
