@@ -184,9 +184,9 @@ namespace Game
         private bool SetLevelSlider()
         {
             bool ret = false;
-            int num = shape.drawing.GetNextLevelCount();
-            levelSlider.SetInfo(num);
-            if (shape.drawing.count < num)
+            int countForLevel = shape.drawing.GetNextLevelCount();
+            levelSlider.SetInfo(countForLevel);
+            if (shape.drawing.count < countForLevel)
             {                                
                 levelSlider.ResetValues();
                 levelSlider.SetLargeValue(shape.drawing.count);
@@ -198,7 +198,7 @@ namespace Game
                 ret = true;
             }
 
-                levelSlider.SetCustomValue(shape.drawing.count + "/" + num);
+                levelSlider.SetCustomValue(shape.drawing.count + "/" + countForLevel);
             return ret;
         }
 
