@@ -66,17 +66,17 @@ namespace Game
 					// Only tools the profile owns get a counter; shape tools missing from the
 					// profile are skipped and cannot be spent.
 					Tool tmpTool = null;
-					foreach (Tool tool1 in shape.toolList)
+					foreach (Tool shapeTool in shape.toolList)
 					{
-						tmpTool = GameManeger.Instance.currentProfile.GetTool(tool1.type, tool1.tier);
+						tmpTool = GameManeger.Instance.currentProfile.GetTool(shapeTool.type, shapeTool.tier);
 						if (tmpTool != null)
 						{
 							tmpToolList.Add(tmpTool);
 
 							toolGO = Instantiate(shapeToolPrefab, countPanel);
 							toolView = toolGO.GetComponent<CraftResCountView>();
-							toolView.SetToolInfo(tool1);
-							toolView.SetStartCount(tool1.count, tmpTool.count);
+							toolView.SetToolInfo(shapeTool);
+							toolView.SetStartCount(shapeTool.count, tmpTool.count);
 							this.toolViewerList.Add(toolView);
 						}
 					}
