@@ -57,7 +57,7 @@ namespace Game {
                 foreach(string item in platform.PrefabList) {
                     prefabList.Add(GameManeger.Instance.GetAppPrefab(item));
                 }
-                GameObject childObject = null;
+                GameObject tilePrefab = null;
                 GameObject bordure = GameManeger.Instance.GetAppPrefab(platform.bordure);
 
                 int orientation = 0;
@@ -77,8 +77,8 @@ namespace Game {
                     isCreateEnemy = true;   
                     
                     tilePosition = new Vector3(tilePosition.x, tilePosition.y, i * tileHeight);
-                    childObject = prefabList[Random.Range(0, prefabList.Count)];
-                    GameObject tileObject = Instantiate(childObject, tilePosition, Quaternion.identity);
+                    tilePrefab = prefabList[Random.Range(0, prefabList.Count)];
+                    GameObject tileObject = Instantiate(tilePrefab, tilePosition, Quaternion.identity);
                     tilePlatformView = tileObject.GetComponent<TilePlatformView>();
                     if (platform.isTileRotate) {
                         tileObject.transform.localRotation = Quaternion.Euler(new Vector3(0, rotationList[Random.Range(0, rotationList.Length)], 0));
