@@ -29,9 +29,9 @@ namespace Game
         public void SetInfo()
         {
             numa = Common.Singleton<GameManeger>.Instance.currentProfile.numa;
-            healthView.SetInfo(numa.health.ToString(), string.Empty, "0031", 153);
-            definitionView.SetInfo(numa.defence.ToString(), string.Empty, "shield2", 154);
-            cargoView.SetInfo(numa.carrying.ToString(), string.Empty, "carrying", 155);
+            healthView.SetInfo(numa.health.ToString(), string.Empty, "0031", (int)ShapePropertyLabel.health);
+            definitionView.SetInfo(numa.defence.ToString(), string.Empty, "shield2", (int)ShapePropertyLabel.defence);
+            cargoView.SetInfo(numa.carrying.ToString(), string.Empty, "carrying", (int)ShapePropertyLabel.carrying);
             speedView.SetInfo(numa.speed.ToString(), string.Empty, "0066", 156);
             animator.SetBool("IsOpen", true);
         }
