@@ -37,7 +37,7 @@ namespace Game
 		public AudioClip finishAudioClip;
 		
 		private bool isRun;
-		private bool tempBool;
+		private bool isPaused;
 		private List<DropItemCountView> dropCountViewList = new List<DropItemCountView>();
 
 		private void Start()
@@ -172,16 +172,16 @@ namespace Game
 
 		public void OnPause()
 		{
-			// tempBool alternates pause and resume on each press, while the pause panel is opened
+			// isPaused alternates pause and resume on each press, while the pause panel is opened
 			// either way.
-			if (tempBool == false)
+			if (isPaused == false)
 			{
-				tempBool = true;
+				isPaused = true;
 				Common.Singleton<Help>.Instance.OnPauseGame();
 			}
 			else
 			{
-				tempBool = false;
+				isPaused = false;
 				Common.Singleton<Help>.Instance.OnResumegame();
 			}
 
