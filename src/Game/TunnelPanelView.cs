@@ -238,10 +238,10 @@ namespace Game
 			txt_LevelNum.text = currentLevel.ToString();
 			if (drop != null)
 			{
-				// Assumes the drop list contains a Gold entry; with none, one is null when a drop
-				// is passed.
-				DropItemCountView one = GetDropItemCountView(DropType.Gold);
-				one.SetCount(0);
+				// Assumes the drop list contains a Gold entry; with none, goldCountView is null when
+				// a drop is passed.
+				DropItemCountView goldCountView = GetDropItemCountView(DropType.Gold);
+				goldCountView.SetCount(0);
 				txt_finishGoldCount.text = "+" + drop.count.ToString();
 			}
 			else
