@@ -223,13 +223,13 @@ namespace Game
             StoreItemView item;
             // The second argument is tool.tier × 100, e.g. tier 3 gives 300; every item gets count
             // 10.
-            int tier = 100;
+            int price = 100;
             int count = 10;
             foreach (Tool tool in Singleton<GameManeger>.Instance.currentProfile.ToolList)
             {
                 item = Instantiate(storeItemPrefab, content).GetComponent<StoreItemView>();
-                tier = tool.tier*100;
-                item.SetSubjectInfo(tool, tier, count, SubjectType.Tool, this);
+                price = tool.tier*100;
+                item.SetSubjectInfo(tool, price, count, SubjectType.Tool, this);
                 toolItems.Add(item);
             }
         }
