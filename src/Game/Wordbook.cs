@@ -25,11 +25,11 @@ namespace Game
         public LangText GetTextLang(int langID)
         {
             LangText text = null;
-            foreach (LangText text2 in this.TextList)
+            foreach (LangText langText in this.TextList)
             {
-                if (text2.id == langID)
+                if (langText.id == langID)
                 {
-                    text = text2;
+                    text = langText;
                     break;
                 }
             }
