@@ -27,7 +27,7 @@ namespace Game
 
         public void SetValue(float value)
         {
-            content.fillAmount = SetAmount(value);
+            content.fillAmount = GetAmount(value);
             // The small-value colour is applied below 30% fill but never reset here, so it stays
             // once set.
             if (ifSmallValue && content.fillAmount < 0.3)
@@ -38,7 +38,7 @@ namespace Game
 
         public void SetLargeValue(float value)
         {
-            LargeContent.fillAmount = SetAmount(value);
+            LargeContent.fillAmount = GetAmount(value);
             if (ifSmallValue && LargeContent.fillAmount < 0.3)
             {
                 LargeContent.color = smallColor;
@@ -105,7 +105,7 @@ namespace Game
             }
         }
 
-        private float SetAmount(float value)
+        private float GetAmount(float value)
         {
             return (value - inMin) * (outMax - outMin) / (inMax - inMin) + outMin;
         }
