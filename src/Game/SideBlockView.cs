@@ -146,17 +146,17 @@ namespace Game
         //---------------------------------------------------------
         IEnumerator StartViewMode()
         {
-            float tmpDelay = 0f;
+            float playTime = 0f;
             while (true)
             {
-                tmpDelay = UnityEngine.Random.Range(minViewPlayTime, maxViewPlayTime);
+                playTime = UnityEngine.Random.Range(minViewPlayTime, maxViewPlayTime);
                 if (block != null)
                 {
                     // The burst is skipped while no block is set, but the timing loop keeps
                     // running.
                     shotRoutine = StartCoroutine(ShootEffect(block.fireRate));
                 }
-                yield return new WaitForSeconds(tmpDelay);
+                yield return new WaitForSeconds(playTime);
 
                 StopShotEffect();
                 yield return new WaitForSeconds(delayViewPlay);
