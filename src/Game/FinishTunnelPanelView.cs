@@ -74,9 +74,9 @@ namespace Game
         /// Copies kept for the summary, because the reveal lists above are consumed one item per
         /// tap.
         /// </summary>
-        private List<Drawing> FdrawBlockList = new List<Drawing>();
-        private List<Drawing> FdrawShapeList = new List<Drawing>();
-        private List<Resource> FresourceList = new List<Resource>();
+        private List<Drawing> finalDrawBlockList = new List<Drawing>();
+        private List<Drawing> finalDrawShapeList = new List<Drawing>();
+        private List<Resource> finalResourceList = new List<Resource>();
         
         private void Start()
         {
@@ -248,7 +248,7 @@ namespace Game
                         isExistDrop = true;
                     }
 
-                    if (FresourceList.Count > 0)
+                    if (finalResourceList.Count > 0)
                     {
                         SetFinalResources();
                         finalResourcePanel.gameObject.SetActive(true);
@@ -256,10 +256,10 @@ namespace Game
                         isExistDrop = true;
                     }
 
-                    if (FdrawBlockList.Count > 0 || FdrawShapeList.Count > 0)
+                    if (finalDrawBlockList.Count > 0 || finalDrawShapeList.Count > 0)
                     {
-                        SetFinalDrawing(FdrawBlockList);
-                        SetFinalDrawing(FdrawShapeList);
+                        SetFinalDrawing(finalDrawBlockList);
+                        SetFinalDrawing(finalDrawShapeList);
                         finalDrawingPanel.gameObject.SetActive(true);
                         txt_DrawCollect.gameObject.SetActive(true);
                         isExistDrop = true;
@@ -305,7 +305,7 @@ namespace Game
 
         private void SetFinalResources()
         {
-            foreach (var item in this.FresourceList)
+            foreach (var item in this.finalResourceList)
             {
                 var go = Instantiate(this.resCountPref, finalResourcePanel);
                 var view = go.GetComponent<ResourceItemCountView>();
@@ -357,9 +357,9 @@ namespace Game
             this.drawShapeList.Clear();
             this.resourceList.Clear();
 
-            this.FdrawBlockList.Clear();
-            this.FdrawShapeList.Clear();
-            this.FresourceList.Clear();
+            this.finalDrawBlockList.Clear();
+            this.finalDrawShapeList.Clear();
+            this.finalResourceList.Clear();
 
             foreach (var drop in dropList)
             {
@@ -387,19 +387,19 @@ namespace Game
                     GameManeger.Instance.currentProfile.AddResource(item);
                     resourceList.Add(item);
 
-                    FresourceList.Add(item);
+                    finalResourceList.Add(item);
                 }
                 GameManeger.Instance.currentProfile.numa.ResourceList.Clear();
             }
-            CopyDrawList(drawBlockList, FdrawBlockList);
-            CopyDrawList(drawShapeList, FdrawShapeList);
+            CopyDrawList(drawBlockList, finalDrawBlockList);
+            CopyDrawList(drawShapeList, finalDrawShapeList);
         }
 
-        private void CopyDrawList(List<Drawing> sourcelist, List<Drawing> targetcelist)
+        private void CopyDrawList(List<Drawing> sourceList, List<Drawing> targetList)
         {
-            foreach (var item in sourcelist)
+            foreach (var item in sourceList)
             {
-                targetcelist.Add(item);
+                targetList.Add(item);
             }
         }
 
@@ -449,19 +449,19 @@ namespace Game
         /// </summary>
         private void AddToDrawingList(Drawing inDraw, List<Drawing> list)
         {
-            bool flag = true;
+            bool isNew = true;
             foreach (var item in list)
             {
                 if(item.id == inDraw.id && item.blockType == inDraw.blockType && item.tier == inDraw.tier)
                 {
                     item.tmpCount = item.tmpCount + 1;
                     item.count = item.count + 1;
-                    flag = false;
+                    isNew = false;
                     break;
                 }
             }
 
-            if (flag)
+            if (isNew)
             {
                 inDraw.tmpCount = 1;
                 list.Add(inDraw);
