@@ -55,32 +55,32 @@ namespace Game
 
         public BlockType GetBlockTypeByIndex(int index)
         {
-            BlockType none = BlockType.None;
+            BlockType blockType = BlockType.None;
             switch (index)
             {
                 case 1:
-                    none = BlockType.DriveBlock;
+                    blockType = BlockType.DriveBlock;
                     break;
 
                 case 2:
                 case 3:
-                    none = BlockType.Block;
+                    blockType = BlockType.Block;
                     break;
 
                 case 4:
-                    none = BlockType.SideBlockRight;
+                    blockType = BlockType.SideBlockRight;
                     break;
 
                 case 5:
-                    none = BlockType.SideBlockLeft;
+                    blockType = BlockType.SideBlockLeft;
                     break;
 
                 case 6:
                 case 7:
-                    none = BlockType.Dron;
+                    blockType = BlockType.Dron;
                     break;
             }
-            return none;
+            return blockType;
         }
 
         public void OpenCurrentLocation()
