@@ -167,7 +167,7 @@ namespace Game
             {
                 GameObject go = Instantiate(propertyPrefab, propertyContent);
                 PropertyView item = go.GetComponent<PropertyView>();
-                item.SetInfo(SetValue(pValue.ToString(), isPercent), SetValue(pAddValue, isPercent), icon, (int)labelID);
+                item.SetInfo(SetValue(pValue.ToString(), isPercent), SetValue(pAddValue, isPercent), icon, labelID);
             }
         }
 
