@@ -428,7 +428,7 @@ namespace Game
 			} else {
 				// The upper bound of the int Random.Range is exclusive, so this picks 30 to 34
 				// inclusive.
-				index = Random.Range(minTipIndex, 34 + 1);
+				index = Random.Range(minTipIndex, maxTipIndex + 1);
 			}
 			while (true) {
 				Log("Get Text" + index + "s" + GameManeger.Instance.GetText(index), TraceLevel.All);
