@@ -41,11 +41,11 @@ namespace Game
         /// Only one floating alert is shown at a time: any earlier message objects under
         /// messageFolder are removed before the new one is created.
         /// </summary>
-        public void Message(string mes, Vector3 startPosition, AlertType type){
+        public void Message(string message, Vector3 startPosition, AlertType type){
 			Help.Instance.ClearChildObjects (messageFolder);
 			GameObject go = Instantiate(floatMessagePrefab, messageFolder, false);
 			FloatMessagePanelView floatView = go.GetComponent<FloatMessagePanelView>();
-			floatView.ShowMessage(mes, startPosition, type);
+			floatView.ShowMessage(message, startPosition, type);
 		}
 
 	    /// <summary>
