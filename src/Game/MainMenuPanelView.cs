@@ -77,17 +77,17 @@ namespace Game
         public void OnGold()
         {
             Common.Singleton<GameManeger>.Instance.currentProfile.gold = Common.Singleton<GameManeger>.Instance.currentProfile.gold + 1000;
-            Drawing inDrawing = null;
+            Drawing drawing = null;
             for (int i = 0; i < 100; i++)
             {
-                inDrawing = Common.Singleton<GameManeger>.Instance.currentProfile.GetRandomDrawing();
+                drawing = Common.Singleton<GameManeger>.Instance.currentProfile.GetRandomDrawing();
 
-                if (inDrawing != null)
+                if (drawing != null)
                 {
                     // Adds a clone, so the drawing in the profile keeps its own tier.
-                    inDrawing = inDrawing.GetClone();
-                    inDrawing.tier = 1;
-                    inDrawing = Common.Singleton<GameManeger>.Instance.currentProfile.AddBlockDrawing(inDrawing);
+                    drawing = drawing.GetClone();
+                    drawing.tier = 1;
+                    drawing = Common.Singleton<GameManeger>.Instance.currentProfile.AddBlockDrawing(drawing);
                 }
             }
         }
@@ -106,9 +106,9 @@ namespace Game
         public void OnOpenSprint()
         {
             // Sprint always uses map 0, level 100, and does nothing if that level is missing.
-            Level inLevel = Common.Singleton<GameManeger>.Instance.maps.GetLevelMap(0, 100);
-            if (inLevel != null)
-                Common.Singleton<GameManeger>.Instance.mainApp.menuController.OpenTunnelView(null, inLevel);
+            Level sprintLevel = Common.Singleton<GameManeger>.Instance.maps.GetLevelMap(0, 100);
+            if (sprintLevel != null)
+                Common.Singleton<GameManeger>.Instance.mainApp.menuController.OpenTunnelView(null, sprintLevel);
         }
 
         public void OnOpenStore()
