@@ -32,13 +32,13 @@ namespace Game
         /// </summary>
         public Level GetLevelMap(int idMap, int idLevel)
         {
-            Level lev = null;
+            Level level = null;
             Map map = GetMap(idMap);
             if (map != null)
             {
-                lev = map.GetLevel(idLevel);
+                level = map.GetLevel(idLevel);
             }
-            return lev;
+            return level;
         }
     }
 
@@ -167,9 +167,7 @@ namespace Game
         /// </summary>
         public float GetDropIncreasePercent()
         {
-            float f = 0;
-            f = increaseDrop * tier;
-            return f;
+            return increaseDrop * tier;
         }
         private List<Exit> GetCloneExitList()
         {
