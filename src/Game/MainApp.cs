@@ -103,9 +103,7 @@ namespace Game
 
         public Vector3 WordPositionToCanvas(Vector3 inPosition)
         {
-            Vector3 rtnPosition = inPosition;
-
-            rtnPosition = mainCamera.mainCamera.WorldToViewportPoint(inPosition);
+            Vector3 rtnPosition = mainCamera.mainCamera.WorldToViewportPoint(inPosition);
 
             Log("============================rtnPosition" + rtnPosition, TraceLevel.All);
 
