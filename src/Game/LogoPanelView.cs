@@ -52,9 +52,9 @@ namespace Game
 
         IEnumerator StartLogo()
         {
-            float delta = 2f;
+            float delay = 2f;
             yield return FadeText();
-            yield return new WaitForSeconds(delta);
+            yield return new WaitForSeconds(delay);
 
             logoPanel.SetActive(false);
             screenPanel.SetActive(true);
