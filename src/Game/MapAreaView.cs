@@ -164,9 +164,9 @@ namespace Game
 				// build
 				Level current = map.GetLevel (levelID);
 				if (current != null) {
-					Vector3 startPosition = Vector3.zero;
+					Vector3 startLevelPosition = Vector3.zero;
 					// create start level
-					GameObject levelObj = Instantiate (levelPrefab, startPosition, Quaternion.identity, levelsFolder);
+					GameObject levelObj = Instantiate (levelPrefab, startLevelPosition, Quaternion.identity, levelsFolder);
 					MapLevelView levelView = levelObj.GetComponent<MapLevelView> ();
 					levelView.SetInfo (current);
 					levelViewList.Add (levelView);
@@ -175,7 +175,7 @@ namespace Game
 					// create exits levels
 					if (current.ExitsList != null) {
 						foreach (Exit exit in current.ExitsList) {
-							BuildLevel (exit, levelView, startPosition);
+							BuildLevel (exit, levelView, startLevelPosition);
 						}
 					}
 				}
@@ -319,20 +319,20 @@ namespace Game
 		/// Star drag coutine
 		/// </summary>
 		/// <param name="inSpeed">In speed.</param>
-		/// <param name="endPosition">End position.</param>
-		private IEnumerator StartDrag (float inSpeed, Vector3 endPosition, float deltaTime)
+		/// <param name="swipeDelta">Swipe delta.</param>
+		private IEnumerator StartDrag (float inSpeed, Vector3 swipeDelta, float swipeTime)
 		{
 			// Inertia speed is the release distance over the swipe time divided by factor,
 			// dropping by 0.1 each step until both axes reach zero.
 			float delta = 0.01f;
 			float speed = inSpeed;
 			float factor = 3f;
-			int xDir = endPosition.x > 0 ? 1 : -1;
-			int zDir = endPosition.z > 0 ? 1 : -1;
+			int xDir = swipeDelta.x > 0 ? 1 : -1;
+			int zDir = swipeDelta.z > 0 ? 1 : -1;
 			// A very short swipe time gives a very large speed; the bound check then ends the
 			// glide at the edge.
-			float xSpeed = Mathf.Abs (endPosition.x / deltaTime / factor);
-			float zSpeed = Mathf.Abs (endPosition.z / deltaTime / factor);
+			float xSpeed = Mathf.Abs (swipeDelta.x / swipeTime / factor);
+			float zSpeed = Mathf.Abs (swipeDelta.z / swipeTime / factor);
 			float offset = 0.1f;
 			Log (speed + "=======================" + xSpeed + "=============================" + zSpeed + "=============" + Time.deltaTime, Common.TraceLevel.All);
 			while (xSpeed > 0 || zSpeed > 0) {
