@@ -80,15 +80,15 @@ namespace Game
                 else
                 {
                     imgHome.SetActive(false);
-                    Resource rec = Common.Singleton<GameManeger>.Instance.GetResourceByType(level.resType);
+                    Resource resource = Common.Singleton<GameManeger>.Instance.GetResourceByType(level.resType);
                     Common.Singleton<Common.Help>.Instance.ClearChildObjects(resourcePoint);
-                    if (rec != null)
+                    if (resource != null)
                     {
                         // The resource tier is set from the level, then the resource is passed to
                         // SetMapInfo.
-                        rec.tier = level.tier;
-                        ResView resView = GameObject.Instantiate(Common.Singleton<GameManeger>.Instance.GetAppPrefab(rec.prefab), resourcePoint).GetComponent<ResView>();
-                        resView.SetMapInfo(rec);
+                        resource.tier = level.tier;
+                        ResView resView = GameObject.Instantiate(Common.Singleton<GameManeger>.Instance.GetAppPrefab(resource.prefab), resourcePoint).GetComponent<ResView>();
+                        resView.SetMapInfo(resource);
 
                         // Drops are shown only when the level's resource type resolves to a
                         // resource.
@@ -134,11 +134,11 @@ namespace Game
         /// </summary>
         public void SetDangeon(Exit exit)
         {
-            foreach (DirectionButton buton in dangeonDir)
+            foreach (DirectionButton button in dangeonDir)
             {
-                if (buton.direction == exit.direction)
+                if (button.direction == exit.direction)
                 {
-                    buton.gameObject.SetActive(true);
+                    button.gameObject.SetActive(true);
                     break;
                 }
             }
