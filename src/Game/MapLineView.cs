@@ -44,9 +44,9 @@ namespace Game
             endPos = endPoint;
             line.useWorldSpace = false;
             levelID = level.id;
-            TunnelSet tuns = Common.Singleton<GameManeger>.Instance.GetTunnelSet(level.tunnelSetID);
-            tuns.SetMapActualData(level);
-            platformPrefab = Common.Singleton<GameManeger>.Instance.GetAppPrefab(tuns.PlatformList[0].PrefabList[0]);
+            TunnelSet tunnelSet = Common.Singleton<GameManeger>.Instance.GetTunnelSet(level.tunnelSetID);
+            tunnelSet.SetMapActualData(level);
+            platformPrefab = Common.Singleton<GameManeger>.Instance.GetAppPrefab(tunnelSet.PlatformList[0].PrefabList[0]);
             
             isForward = true;
             gloweTransform.localPosition = startPos;
@@ -125,14 +125,14 @@ namespace Game
         {
             int count = 7;
             Vector3 dir = (endPos - startPos).normalized;
-            Vector3 startPosition = startPos;
-            Transform next = null;
+            Vector3 tilePosition = startPos;
+            Transform tile = null;
             for (int i = 1; i < count; i++)
             {
-                next = GameObject.Instantiate(platformPrefab, tileFolder, false).transform;
-                next.localScale = new Vector3(0.7f, 0.7f, 0.7f);
-                next.localPosition = startPosition;
-                startPosition += dir * tileWidth;
+                tile = GameObject.Instantiate(platformPrefab, tileFolder, false).transform;
+                tile.localScale = new Vector3(0.7f, 0.7f, 0.7f);
+                tile.localPosition = tilePosition;
+                tilePosition += dir * tileWidth;
             }
         }
 
