@@ -28,8 +28,8 @@ namespace Game
         public void SetInfo()
         {
             GameManeger.Instance.SetText(246, txtFactory);
-            GameManeger.Instance.SetText(247, txtStock);
-            GameManeger.Instance.SetText(248, txtMap);
+            GameManeger.Instance.SetText((int)TextLabel.tools, txtStock);
+            GameManeger.Instance.SetText((int)TextLabel.map, txtMap);
 
             this.UpdateGoldCount();
             
