@@ -44,7 +44,7 @@ namespace GameTests
             Assert.All(exits, b => Assert.Single(b.tunnelEnterPoint.GetComponentsInChildren<ExitView>()));
             Assert.True(home.dirButtonList.Single(b => b.direction == Direction.Down).burdures[0].activeSelf);
             Assert.Equal(exits.Select(b => b.direction), home.signPostView.pointerList.Where(p => p.gameObject.activeSelf).Select(p => p.direction));
-            Transform numa = home.pNmaView.GetTransform();
+            Transform numa = home.pNumaView.GetTransform();
             Assert.Same(home.environmentFolder, numa.parent);
             float turn = numa.localEulerAngles.y;
             Play.Do("frames", "60");

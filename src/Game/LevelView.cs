@@ -15,7 +15,7 @@ namespace Game
         public Level level;
         public DirectionButton[] dirButtonList;
         public Transform environmentFolder;
-        public NumaView pNmaView { get { return numaView; } }
+        public NumaView pNumaView { get { return numaView; } }
         private NumaView numaView;
         public Transform[] numaPoints;
         public SignPostView signPostView;

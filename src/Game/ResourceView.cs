@@ -75,7 +75,7 @@ namespace Game
             }
 
             SetNumaStartPosition();
-            StartResourceCount = pNmaView.numa.GetCurrentCarryng();
+            StartResourceCount = pNumaView.numa.GetCurrentCarryng();
             EndCourotine(saveRoutine);
             saveRoutine = StartCoroutine(SaveProfile());
 
@@ -145,7 +145,7 @@ namespace Game
         {
             Level levelHome = Common.Singleton<GameManeger>.Instance.currentProfile.currentMap.GetLevel(0);
 
-            Common.Singleton<GameManeger>.Instance.mainApp.menuController.OpenFinishTunnelView(level, levelHome, pNmaView.DropList);
+            Common.Singleton<GameManeger>.Instance.mainApp.menuController.OpenFinishTunnelView(level, levelHome, pNumaView.DropList);
         }
         private void SetTileMaterial()
         {
