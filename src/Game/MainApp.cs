@@ -101,7 +101,7 @@ namespace Game
             mainCamera.SetZoom();
         }
 
-        public Vector3 WordPositionToCanvas(Vector3 inPosition)
+        public Vector3 WorldPositionToCanvas(Vector3 inPosition)
         {
             Vector3 rtnPosition = mainCamera.mainCamera.WorldToViewportPoint(inPosition);
 

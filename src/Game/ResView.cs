@@ -193,7 +193,7 @@ namespace Game
             }
             else
             {
-                GameManeger.Instance.mainApp.menuController.Message(GameManeger.Instance.GetText(75), GameManeger.Instance.mainApp.WordPositionToCanvas(_transform.position), Common.AlertType.Warning);
+                GameManeger.Instance.mainApp.menuController.Message(GameManeger.Instance.GetText(75), GameManeger.Instance.mainApp.WorldPositionToCanvas(_transform.position), Common.AlertType.Warning);
             }
             return isAvailable;
         }
