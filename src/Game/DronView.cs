@@ -438,8 +438,8 @@ namespace Game
                 // Picks at random among the nearest MaxRangeCount hits, so several collectors are
                 // less likely to chase the same drop. With 7 hits and MaxRangeCount 3, the index
                 // is 0 to 2.
-                int countDeviation = listTarget.Count < MaxRangeCount ? listTarget.Count : MaxRangeCount;
-                Target = listTarget[UnityEngine.Random.Range(0, countDeviation)];
+                int nearestCount = listTarget.Count < MaxRangeCount ? listTarget.Count : MaxRangeCount;
+                Target = listTarget[UnityEngine.Random.Range(0, nearestCount)];
                 SetBlockAction(BlockAction.Active);
             }
             else
